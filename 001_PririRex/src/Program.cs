@@ -1,0 +1,18 @@
+#region Using Statements
+#endregion
+
+namespace PririRex
+{
+#if WINDOWS || XBOX
+    static class Program
+    {
+        static void Main(string[] args)
+        {
+            using (Game1 game = new Game1())
+            {
+                game.Run();
+            }
+        }
+    }
+#endif
+}
