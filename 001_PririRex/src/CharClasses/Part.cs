@@ -1,5 +1,3 @@
-using PririRex.Animations;
-using PririRex.Files;
 using PririRex.MapClasses;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;

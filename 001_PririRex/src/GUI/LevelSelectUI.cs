@@ -15,7 +15,6 @@ using Microsoft.Xna.Framework.Media;
 using System.IO;
 using PririRex.Audio;
 using PririRex.GUI;
-using PririRex.Compression;
 #endregion
 
 namespace PririRex.GUI

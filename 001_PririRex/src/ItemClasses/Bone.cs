@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 
-using PririRex.Animations;
 using PririRex.MapClasses;
 using PririRex.DisplayClasses;
 using PririRex.Particles;

@@ -1,4 +1,3 @@
-using PririRex.Animations;
 using PririRex.CharClasses;
 using PririRex.MapClasses;
 using Microsoft.Xna.Framework;

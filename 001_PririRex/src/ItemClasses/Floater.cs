@@ -1,4 +1,3 @@
-using PririRex.Animations;
 using PririRex.MapClasses;
 using PririRex.Particles;
 using Microsoft.Xna.Framework;

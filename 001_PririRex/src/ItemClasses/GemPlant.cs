@@ -4,12 +4,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using PririRex;
 using PririRex.Audio;
-using PririRex.Fighters;
-using PririRex.NPCClasses;
 using PririRex.MapClasses;
-using PririRex.AWM;
 using PririRex.Particles;
-using PririRex.Waypoint;
 
 namespace PririRex.ItemClasses
 {

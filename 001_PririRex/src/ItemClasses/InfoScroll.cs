@@ -1,10 +1,8 @@
 using Microsoft.Xna.Framework;
 
-using PririRex.Animations;
 using PririRex.MapClasses;
 using PririRex.DisplayClasses;
 using PririRex.Particles;
-using PririRex.WorldClasses;
 
 /// <summary>
 /// Info Scroll Item

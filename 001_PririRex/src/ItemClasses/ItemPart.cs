@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using PririRex;
 
-using PririRex.Animate;
 using PririRex.MapClasses;
 using PririRex.CharClasses;
 using PririRex.Particles;

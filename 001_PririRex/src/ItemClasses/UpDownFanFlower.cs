@@ -1,5 +1,4 @@
 using System.Linq;
-using PririRex.Settings;
 using Microsoft.Xna.Framework;
 using PririRex.MapClasses;
 using PririRex.CharClasses;

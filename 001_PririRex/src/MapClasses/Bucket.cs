@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using PririRex.CharClasses;
-using PririRex.Settings;
 
 namespace PririRex.MapClasses
 {

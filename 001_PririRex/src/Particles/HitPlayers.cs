@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using PririRex.CharClasses;
 using Microsoft.Xna.Framework.Net;
 using PririRex.Net;
-using PririRex.Settings;
 
 namespace PririRex.Particles
 {

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using PririRex.Settings;
 using Microsoft.Xna.Framework.Net;
 using PririRex.Net;
 using PririRex.MapClasses;

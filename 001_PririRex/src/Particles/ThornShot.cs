@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using PririRex.Net;
 using PririRex.CharClasses;
 using PririRex.MapClasses;
-using PririRex.SpecialEffects;
 
 namespace PririRex.Particles
 {

@@ -1,0 +1,9 @@
+namespace PririRex.AI
+{
+    public enum AlertState
+    {
+        Passive,
+        Alert,
+        Active
+    }
+}

@@ -1,0 +1,8 @@
+namespace PririRex.CharClasses
+{
+    public enum CharDir
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,8 @@
+namespace PririRex.CharClasses
+{
+    public enum CharState
+    {
+        Grounded,
+        Air
+    }
+}

@@ -1,0 +1,7 @@
+namespace PririRex.CharClasses
+{
+    public enum PressedKeys
+    {
+        None
+    }
+}

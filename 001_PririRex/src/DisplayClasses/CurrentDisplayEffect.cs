@@ -1,0 +1,12 @@
+namespace PririRex.DisplayClasses
+{
+    public enum CurrentDisplayEffect
+    {
+        None,
+        Title,
+        Story,
+        Inventory,
+        InfoScreen,
+        Highscore
+    }
+}

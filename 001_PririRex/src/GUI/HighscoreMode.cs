@@ -1,0 +1,8 @@
+namespace PririRex.GUI
+{
+    public enum HighscoreMode
+    {
+        DisplayScores,
+        NewScore
+    }
+}

@@ -1,0 +1,7 @@
+namespace PririRex.GUI
+{
+    public enum Justification
+    {
+        Left
+    }
+}

@@ -1,0 +1,9 @@
+namespace PririRex
+{
+    public enum GameType
+    {
+        Solo,
+        Arena,
+        LocalCoOp
+    }
+}

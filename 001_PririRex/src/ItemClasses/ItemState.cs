@@ -1,0 +1,9 @@
+namespace PririRex.ItemClasses
+{
+    public enum ItemState
+    {
+        Air,
+        Grounded,
+        Floor
+    }
+}
