@@ -124,9 +124,7 @@ namespace PririRex.GUI
                 // hearts filled.
                 int Row = character[i].MHP / 20;
                 float dhp = fHP[i]/character[i].MHP;
-                // If HP and MHP are both ints this division truncates to 0 or 1 before the
-                // scaling.
-                float hp = character[i].HP/character[i].MHP;
+                float hp = (float)character[i].HP/character[i].MHP;
                 dhp *= Row;
                 hp *= Row;
 

@@ -729,7 +729,10 @@ namespace PririRex.ItemClasses
             {
                 InInventory = true;
                 OnMap = false;
-                Game1.iManager.AddInventoryItem(this);
+                if (Owner == 2)
+                    Game1.iManager.AddInventory2Item(this);
+                else
+                    Game1.iManager.AddInventoryItem(this);
                 Game1.iManager.RemoveFromItems(this.MyItemRef);
             }
         }

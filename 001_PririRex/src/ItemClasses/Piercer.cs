@@ -130,7 +130,7 @@ namespace PririRex.ItemClasses
                 KillMe();
             // Thud keeps the sound and impact trail to a single play even if the item lingers
             // after KillMe.
-            if (State == ItemState.Floor && Thud == false)
+            if (State == ItemState.Grounded && Thud == false)
             {
                 Thud = true;
                 PririRex.Audio.Sound.PlayCue("PiercerThud");

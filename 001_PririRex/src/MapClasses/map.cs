@@ -818,9 +818,9 @@ namespace PririRex.MapClasses
                 if (ParticleLevel < HellMotesLevel) ParticleLevel = HellMotesLevel;
                 HellMotes = true;
 
-                // Victory is granted only when this happens on level 20 with exactly 19 levels
-                // already completed.
-                if (Game1.CurrentLevel == 20 && Game1.LevelsCompleted == 19)
+                // Victory is granted only when this happens on level 20, which entering has
+                // already counted in LevelsCompleted.
+                if (Game1.CurrentLevel == 20 && Game1.LevelsCompleted == 20)
                     Game1.Victory = true;
                 
             }
