@@ -1,4 +1,5 @@
 #region Using Statements
+using Microsoft.Xna.Framework.Input;
 #endregion
 
 namespace PririRex
@@ -10,6 +11,8 @@ namespace PririRex
         {
             using (Game1 game = new Game1())
             {
+                // The game reads only the pad; this pad is driven from the keyboard (see README).
+                game.Components.Add(new KeyboardGamePad(game));
                 game.Run();
             }
         }

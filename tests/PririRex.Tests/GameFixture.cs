@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using PririRex;
@@ -75,6 +76,22 @@ namespace PririRex.Tests
         {
             Run(() => Game.Dispose());
             work.CompleteAdding();
+        }
+    }
+
+    static class TestSaves
+    {
+        /// <summary>
+        /// The storage stand-in keeps saves under the user's local data folder, which .NET takes
+        /// from XDG_DATA_HOME here; the tests get a folder of their own so they never touch a
+        /// player's saves.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void UseATemporaryDataFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "PririRex.Tests." + Environment.ProcessId);
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
         }
     }
 
