@@ -1,0 +1,11 @@
+namespace TextLibExample
+{
+    static class Program
+    {
+        static void Main()
+        {
+            using (ExampleGame game = new ExampleGame())
+                game.Run();
+        }
+    }
+}
