@@ -245,7 +245,7 @@ namespace PririRex.MapClasses
                     testLine = myFile.ReadLine();
                     string anim = "items/" + testLine;
 
-                    AnimSegDef[src] = new AnimatedMapSegment(name, Flag, ReplayFrame, StateFrames, Desync, anim);
+                    AnimSegDef[src] = new AnimatedMapSegment(name, StateFrames, Flag, ReplayFrame, Desync, anim);
                 }
             }
         }
