@@ -703,7 +703,7 @@ namespace PririRex
                                              charDefs[0], i, 0);
 
                 character[i].map = map;
-                character[i].HP = character[0].MHP = 100;
+                character[i].HP = character[i].MHP = 100;
 
                 character[i].PManager = pManager;
             }

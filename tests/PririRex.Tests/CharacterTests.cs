@@ -1,0 +1,205 @@
+using System;
+using Microsoft.Xna.Framework;
+using PririRex;
+using PririRex.CharClasses;
+using PririRex.ItemClasses;
+using PririRex.MapClasses;
+using PririRex.Particles;
+using Xunit;
+
+namespace PririRex.Tests
+{
+    [Collection("Game")]
+    public class CharacterTests
+    {
+        readonly GameFixture fixture;
+
+        public CharacterTests(GameFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        /// <summary>
+        /// A 20x20 map whose row 10 (y 640 to 704) is solid floor.
+        /// </summary>
+        static Map FloorMap()
+        {
+            Map map = new Map();
+            for (int x = 0; x < 20; x++)
+                map.Grid[x, 10] = 1;
+            return map;
+        }
+
+        static Character Make(Map map, Vector2 loc, int def, int id, int team)
+        {
+            Character c = new Character(loc, Game1.charDefs[def], id, team);
+            c.map = map;
+            return c;
+        }
+
+        static void Frames(Character[] c, ParticleManager pMan, int frames)
+        {
+            Game1.FrameTime = 1f / 60f;
+            for (int f = 0; f < frames; f++)
+            {
+                for (int i = 0; i < c.Length; i++)
+                    if (c[i] != null) c[i].Update(new GameTime(), pMan, c);
+                pMan.UpdateParticles(Game1.FrameTime, c[0].map, c);
+            }
+        }
+
+        [Fact]
+        public void EachDefinitionReadsAndItsInitSetsTheCharacterUp()
+        {
+            fixture.Run(() =>
+            {
+                string[] names = { "guff", "gnome", "fairy", "gnomefork", "gnomespade", "spidron", "faun" };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    CharDef def = new CharDef();
+                    def.Path = "chars/" + names[i];
+                    def.Read();
+                    Assert.Equal("chars/" + names[i], def.Path);
+
+                    Character c = new Character(new Vector2(300f, 100f), def, 1, 1);
+                    Assert.True(c.HP > 0 && c.HP == c.MHP, names[i]);
+                    Assert.True(c.RunSpeed > 0f, names[i]);
+                    // The player has no AI; every monster's init names one.
+                    Assert.Equal(i != 0, c.Ai != null);
+                    Assert.Equal(names[i] == "fairy" ? "flyidle" : "idle", c.AnimName);
+                }
+            });
+        }
+
+        [Fact]
+        public void APlayerFallsToTheFloorRunsOnAHeldStickAndJumpsOnA()
+        {
+            fixture.Run(() =>
+            {
+                Character[] c = new Character[24];
+                c[0] = Make(FloorMap(), new Vector2(300f, 100f), 0, 0, 0);
+                ParticleManager pMan = new ParticleManager(null);
+
+                Frames(c, pMan, 90);
+                Assert.Equal(CharState.Grounded, c[0].State);
+                Assert.Equal(640f, c[0].Location.Y);
+
+                c[0].keyRight = true;
+                Frames(c, pMan, 30);
+                Assert.Equal("run", c[0].AnimName);
+                Assert.True(c[0].Location.X > 450f);
+                c[0].keyRight = false;
+
+                c[0].keyJump = true;
+                Frames(c, pMan, 1);
+                c[0].keyJump = false;
+                Frames(c, pMan, 20);
+                Assert.Equal(CharState.Air, c[0].State);
+                Assert.True(c[0].Location.Y < 560f);
+
+                Frames(c, pMan, 90);
+                Assert.Equal(CharState.Grounded, c[0].State);
+                Assert.Equal("idle", c[0].AnimName);
+            });
+        }
+
+        [Fact]
+        public void APlayersAttackOnYHurtsTheMonsterInFront()
+        {
+            fixture.Run(() =>
+            {
+                Map map = FloorMap();
+                Character[] c = new Character[24];
+                c[0] = Make(map, new Vector2(300f, 640f), 0, 0, 0);
+                c[1] = Make(map, new Vector2(360f, 640f), 1, 1, 1);
+                ParticleManager pMan = new ParticleManager(null);
+                Frames(c, pMan, 1);
+                int hp = c[1].HP;
+
+                c[0].keyAttack = true;
+                Frames(c, pMan, 1);
+                c[0].keyAttack = false;
+                Assert.Equal("attack", c[0].AnimName);
+                // The monster reacts to the HP it lost on its next update.
+                Frames(c, pMan, 1);
+
+                Assert.Equal(hp - 10, c[1].HP);
+                Assert.Equal("hit", c[1].AnimName);
+            });
+        }
+
+        [Fact]
+        public void AGnomesAiClosesOnThePlayer()
+        {
+            fixture.Run(() =>
+            {
+                Map map = FloorMap();
+                Character[] c = new Character[24];
+                c[0] = Make(map, new Vector2(300f, 640f), 0, 0, 0);
+                c[1] = Make(map, new Vector2(500f, 640f), 1, 1, 1);
+                c[1].Face = CharDir.Left;
+                ParticleManager pMan = new ParticleManager(null);
+
+                Frames(c, pMan, 180);
+
+                Assert.True(c[1].Location.X < 400f);
+            });
+        }
+
+        [Fact]
+        public void AKilledMonsterDropsTheItemItCarriesAndABone()
+        {
+            fixture.Run(() =>
+            {
+                Map map = FloorMap();
+                Character[] c = new Character[24];
+                c[0] = Make(map, new Vector2(300f, 640f), 0, 0, 0);
+                c[1] = Make(map, new Vector2(600f, 640f), 1, 1, 1);
+                Key key = new Key(map, Vector2.Zero);
+                Game1.iManager.AddCacheItem(key);
+                c[1].dropItem = true;
+                c[1].dropItemRef = key.MyCatcheRef;
+                int[] before = Array.ConvertAll(Game1.iManager.Items, i => i == null ? 0 : 1);
+
+                c[1].HP = 0;
+                Frames(c, new ParticleManager(null), 1);
+
+                Assert.Equal("dying", c[1].AnimName);
+                Assert.Null(Game1.iManager.ItemCache[key.MyCatcheRef]);
+                Assert.Same(key, Game1.iManager.Items[key.MyItemRef]);
+                Assert.Equal(new Vector2(600f, 580f), key.MapLocation);
+                int dropped = 0;
+                for (int i = 0; i < before.Length; i++)
+                {
+                    if (before[i] == 0 && Game1.iManager.Items[i] != null)
+                    {
+                        dropped++;
+                        Game1.iManager.RemoveFromItems(i);
+                    }
+                }
+                Assert.Equal(2, dropped);
+            });
+        }
+
+        [Fact]
+        public void APlayerAtNoHpDiesAndTheDeathMenuOpensAfterTheReload()
+        {
+            fixture.Run(() =>
+            {
+                fixture.Game.NewGame(false);
+                Game1.character[0].HP = 0;
+            });
+
+            // About 1.4 s of game time: a second of dying, then the fade and the reload.
+            for (int i = 0; i < 300 && Game1.GameMode != GameModes.Menu; i++)
+                fixture.Step(1);
+
+            fixture.Run(() =>
+            {
+                Assert.True(Game1.character[0].DyingFrame > 1f);
+                Assert.Equal(GameModes.Menu, Game1.GameMode);
+                Assert.Equal(MenuMode.Dead, Game1.Menu.menuMode);
+            });
+        }
+    }
+}
