@@ -261,7 +261,7 @@ namespace PririRex
                                                 ScrollCentre.Y + 300, ScrollCentre.Y + 370);
                 if (pManager.recycleTotal[(int)ParticleManager.ParticleType.BOOM] > 0)
                 {
-                    pManager.getRecycledParticle(ParticleManager.ParticleType.BOOM, 512).Reset(pPos[i],
+                    pManager.getRecycledParticle((int)ParticleManager.ParticleType.BOOM, 512).Reset(pPos[i],
                                                                                         Rand.GetRandomVector2(-120, 120, -120, 120),
                                                                                         1.0f,
                                                                                         Rand.GetRandomInt(0, 4));
