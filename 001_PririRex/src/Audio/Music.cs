@@ -66,7 +66,7 @@ namespace PririRex.Audio
 
       /// <summary>
       /// Gets a fresh cue because a stopped cue can't be restarted. Throws if no cue name was ever
-      /// set through Play. Playing is left unchanged here.
+      /// set through Play.
       /// </summary>
       public static void ContinuePlaying()
       { 
@@ -75,6 +75,7 @@ namespace PririRex.Audio
 
             musicCue = sound.GetCue(musicStr);
             musicCue.Play(); 
+            Playing = true;
       }
 
    }//public static class Music

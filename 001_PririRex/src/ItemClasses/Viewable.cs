@@ -7,7 +7,7 @@ using PririRex.DisplayClasses;
 namespace PririRex.ItemClasses
 {
     /// <summary>
-    /// A map item that, when used from the inventory, opens a full-screen MapScroll view of one
+    /// A map item that, when used from the inventory, opens a full-screen InfoScreen view of one
     /// texture.
     /// </summary>
     class Viewable : Item
@@ -57,7 +57,7 @@ namespace PririRex.ItemClasses
             // Switches the game mode before handing the item to the display manager so the next
             // update routes to the display screen.
             Game1.GameMode = GameModes.Display;
-            Game1.dManager.displayAnItem(new MapScroll(InventoryLocation, true, Diary, TextureIndex, Size), CurrentDisplayEffect.Inventory);
+            Game1.dManager.displayAnItem(new InfoScreen(InventoryLocation, true, Diary, TextureIndex, Size), CurrentDisplayEffect.Inventory);
         }
 
 

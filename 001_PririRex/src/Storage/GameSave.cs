@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using System.IO;
+using System.Linq;
 
 namespace PririRex.Storage
 {
@@ -41,9 +42,10 @@ namespace PririRex.Storage
         public string[] InventoryItems = new string[8];
 
         /// <summary>
-        /// Have I been to this map before?
+        /// Have I been to this map before? Empty slots are free, as in MapFlags, which a level
+        /// started without a loaded save takes them into.
         /// </summary>
-        public string[] MapsStatus = new string[128];
+        public string[] MapsStatus = Enumerable.Repeat("", 128).ToArray();
 
         /// <summary>
         /// If this is being created (as opposed to read)
