@@ -1197,11 +1197,11 @@ namespace PririRex
                 else if (gameType == GameType.Arena)
                 {
                     // In arena, the host drives character 0 and a joined client drives character
-                    // 1.
+                    // 1, each from its own machine's pad.
                     if (netPlay.hosting)
                         if (character[0] != null) character[0].DoInput(PlayerPadIndex);
                     if (netPlay.joined)
-                        if (character[1] != null) character[1].DoInput(PlayerTwoPadIndex);
+                        if (character[1] != null) character[1].DoInput(PlayerPadIndex);
                 }
                 // handle update for player and any active followers (droids, etc)
                 for (int i = 0; i < character.Length; i++)
@@ -1211,12 +1211,13 @@ namespace PririRex
                         character[i].Update(gameTime, pManager, character);
                         if (character[i].DyingFrame > 1.0f)
                         {
-                            // A dying character's name is set as a map script flag. Slot 0 is
-                            // never cleared, because the pickup check, the save status and the
-                            // bonus countdown read character[0] without a null check.
+                            // A dying character's name is set as a map script flag. The
+                            // players' slots are never cleared, because the pickup check, the HUD,
+                            // the items, the save status and the bonus countdown read them without
+                            // a null check.
                             if (character[i].Name != "")
                                 map.mapScript.Flags.SetFlag(character[i].Name);
-                            if (i != 0)
+                            if (i >= players)
                                 character[i] = null;
                         }
                     }

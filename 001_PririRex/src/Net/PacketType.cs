@@ -6,6 +6,8 @@ namespace PririRex.Net
     /// </summary>
     public enum PacketType
     {
+        // A player's character, as NetGame writes it.
+        Character = 1,
         Particle = 3,
         DoParticle = Particle
     }

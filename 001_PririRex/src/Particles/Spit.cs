@@ -69,9 +69,7 @@ namespace PririRex.Particles
         {
             //Required
             writer.Write((Byte)3); //Numbers of bytes in the packet!
-            // This writes a literal 3 where the other particles write PType, so a receiver sees
-            // type 3 rather than 12.
-            writer.Write((Byte)3);
+            writer.Write((Byte)PType);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));
