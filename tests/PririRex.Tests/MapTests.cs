@@ -56,6 +56,48 @@ namespace PririRex.Tests
         }
 
         [Fact]
+        public void SignsAndGemPlantsAreInReachOfAPlayerOnTheFloorAndTheSignStays()
+        {
+            foreach (string level in new[] { "start", "guff3", "guff13" })
+            {
+                fixture.Run(() => fixture.Game.StartSelectedLevel(level));
+                fixture.Step(1);
+                fixture.Run(() =>
+                {
+                    foreach (PririRex.ItemClasses.Item item in Game1.iManager.Items)
+                        if (item is PririRex.ItemClasses.Reminder || item is PririRex.ItemClasses.GemPlant)
+                            Assert.True(item.InPickupBounds(new Microsoft.Xna.Framework.Vector2(item.MapLocation.X, 640f)), level);
+                });
+            }
+
+            // Standing by the start's sign (the player arrives beside it) keeps its panel up:
+            // each touch renews it before it runs out.
+            fixture.Run(() => fixture.Game.StartSelectedLevel("start"));
+            fixture.Step(30);
+            for (int f = 0; f < 30; f++)
+            {
+                fixture.Step(1);
+                fixture.Run(() =>
+                    Assert.Contains(Game1.DecorManager.InfoDecorations, d => d != null && d.Active));
+            }
+        }
+
+        [Fact]
+        public void TouchingOneGasGivesOneGas()
+        {
+            fixture.Run(() => fixture.Game.StartSelectedLevel("start"));
+            fixture.Step(1);
+            fixture.Run(() =>
+            {
+                Game1.Characters[0].GuffPower = 0;
+                PririRex.ItemClasses.Gas gas = new PririRex.ItemClasses.Gas(Game1.map, Game1.Characters[0].Location);
+                gas.CloseEnough = 1;
+                gas.pickupOrActivate();
+                Assert.Equal(1, Game1.Characters[0].GuffPower);
+            });
+        }
+
+        [Fact]
         public void ScriptLinesReadOptionalWordsOnlyWhenGivenAndRejectUnknownCommands()
         {
             MapScriptLine monster = new MapScriptLine("Monster faun 900 500 True boss True 2");

@@ -44,19 +44,23 @@ namespace Builder
         }
 
         /// <summary>
-        /// "name frames [frame:event ...] [frame+partIndex ...]": frames 0 to frames-1 are active,
-        /// each showing sheet cell 0 for 3/30 s; the rest are inactive so playback loops.
+        /// "name frames [frame:event ...] [frame+partIndex ...] [/duration]": frames 0 to frames-1
+        /// are active, each showing sheet cell 0 for 3/30 s (or duration/30 s); the rest are
+        /// inactive so playback loops.
         /// </summary>
         static void WriteItem(string itemDir, string[] w)
         {
             int frames = Int(w[1]);
+            int duration = 3;
             int[] events = new int[32];
             int[] extraPart = new int[32];
             for (int i = 0; i < 32; i++)
                 extraPart[i] = -1;
             for (int i = 2; i < w.Length; i++)
             {
-                if (w[i].Contains(":"))
+                if (w[i].StartsWith("/"))
+                    duration = Int(w[i].Substring(1));
+                else if (w[i].Contains(":"))
                 {
                     string[] p = w[i].Split(':');
                     events[Int(p[0])] = Int(p[1]);
@@ -80,7 +84,7 @@ namespace Builder
                 {
                     bool active = f < frames;
                     b.Write("");
-                    b.Write(active ? 3 : 0);
+                    b.Write(active ? duration : 0);
                     b.Write(events[f]);
                     b.Write(active);
                     for (int p = 0; p < 8; p++)

@@ -35,7 +35,8 @@ namespace PririRex.ItemClasses
             ActivePickup = false;
             InventoryItem = false;
             MapItem = true;
-            AutoUse = true;
+            // The instant pickup already uses it; using it on touch as well gave two gas for one.
+            AutoUse = false;
             InstantUse = true;
 
             ReUseable = false;
