@@ -1067,9 +1067,12 @@ namespace PririRex
                 return CurrentLevel;
             }
             // LevelReached advances here only on the no-record path. Record paths advance it in
-            // ReWriteHighScores.
-            if (CurrentLevel > settings.LevelReached)
-                settings.LevelReached = CurrentLevel;
+            // ReWriteHighScores. ClearMapData moves CurrentLevel on after this check, so the level
+            // reached is the next one, as ReWriteHighScores records it, and it is saved as records
+            // are, or a restart would lose it.
+            if (CurrentLevel + 1 > settings.LevelReached)
+                settings.LevelReached = CurrentLevel + 1;
+            store.Write(0);
 
             return 1000;
         }

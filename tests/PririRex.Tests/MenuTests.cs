@@ -161,6 +161,28 @@ namespace PririRex.Tests
         }
 
         [Fact]
+        public void ALevelFinishedWithoutARecordIsStillOfferedAfterARestart()
+        {
+            fixture.Run(() =>
+            {
+                Game1.store.GetDevice();
+                Game1.store.Update();
+                Game1.GenerateHighscoreTable(true);
+                Game1.CurrentLevel = 2;
+                Game1.HighscoreTable[2].LevelName = Game1.map.Name;
+                Assert.Equal(1000, Game1.CheckHighScoreTable(0, 100000));
+
+                // A new program reads the settings back; the next level can be chosen.
+                Game1.settings = new Settings();
+                Store store = new Store();
+                store.GetDevice();
+                store.Update();
+                store.Read(Store.STORE_SETTINGS);
+                Assert.Equal(3, Game1.LevelsCompleted);
+            });
+        }
+
+        [Fact]
         public void SaveFromThePauseMenuThenContinueRestoresTheMapHpAndInventory()
         {
             fixture.Run(() =>
@@ -200,6 +222,23 @@ namespace PririRex.Tests
                 Assert.Equal(120, Game1.character[0].MHP);
                 Assert.Equal("Key", Game1.iManager.Inventory[0].Name);
             });
+        }
+
+        [Fact]
+        public void BackOnThePauseMenuGoesBackToPlayNotIntoTheInventory()
+        {
+            fixture.Run(() => fixture.Game.NewGame());
+            fixture.Step(1);
+            Press(TestPad.Start, 2);
+            fixture.Run(() => Assert.Equal(MenuMode.Pause, Game1.Menu.menuMode));
+
+            // Back held over from the menu into play is not a new press for the character.
+            fixture.Run(() => TestPad.Button(fixture.Game, TestPad.Back, true));
+            fixture.Step(10);
+            fixture.Run(() => TestPad.Button(fixture.Game, TestPad.Back, false));
+            fixture.Step(3);
+
+            fixture.Run(() => Assert.Equal(GameModes.Playing, Game1.GameMode));
         }
 
         [Fact]
