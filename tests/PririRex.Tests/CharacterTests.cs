@@ -111,7 +111,8 @@ namespace PririRex.Tests
                 Map map = FloorMap();
                 Character[] c = new Character[24];
                 c[0] = Make(map, new Vector2(300f, 640f), 0, 0, 0);
-                c[1] = Make(map, new Vector2(360f, 640f), 1, 1, 1);
+                // The gnome walks on about 10 px before the strike, which reaches 64 px ahead.
+                c[1] = Make(map, new Vector2(340f, 640f), 1, 1, 1);
                 ParticleManager pMan = new ParticleManager(null);
                 Frames(c, pMan, 1);
                 int hp = c[1].HP;
@@ -199,6 +200,127 @@ namespace PririRex.Tests
                 Assert.True(Game1.character[0].DyingFrame > 1f);
                 Assert.Equal(GameModes.Menu, Game1.GameMode);
                 Assert.Equal(MenuMode.Dead, Game1.Menu.menuMode);
+            });
+
+            // The dead player's Back and Start leave the death menu up.
+            fixture.Run(() =>
+            {
+                TestPad.Attach(fixture.Game);
+                TestPad.Button(fixture.Game, 4, true);
+                TestPad.Button(fixture.Game, 6, true);
+                Game1.character[0].DoInput(0);
+                TestPad.Button(fixture.Game, 4, false);
+                TestPad.Button(fixture.Game, 6, false);
+                Assert.Equal(GameModes.Menu, Game1.GameMode);
+                Assert.Equal(MenuMode.Dead, Game1.Menu.menuMode);
+            });
+        }
+
+        [Fact]
+        public void APatrollingGnomeTurnsBackAtAWall()
+        {
+            fixture.Run(() =>
+            {
+                Map map = FloorMap();
+                for (int y = 7; y < 10; y++)
+                    map.Grid[15, y] = 1;
+                Character[] c = new Character[24];
+                // The player is out of the gnome's sight, so it patrols.
+                c[0] = Make(map, new Vector2(100f, 640f), 0, 0, 0);
+                c[1] = Make(map, new Vector2(800f, 640f), 1, 1, 1);
+                ParticleManager pMan = new ParticleManager(null);
+
+                Frames(c, pMan, 120);
+
+                Assert.Equal(CharDir.Left, c[1].Face);
+                Assert.True(c[1].Location.X < 850f);
+            });
+        }
+
+        [Fact]
+        public void AButtonThatClosesThePauseMenuIsNotAPressInPlay()
+        {
+            fixture.Run(() =>
+            {
+                TestPad.Attach(fixture.Game);
+                fixture.Game.NewGame(false);
+                Character guff = Game1.character[0];
+
+                TestPad.Button(fixture.Game, 6, true);
+                guff.DoInput(0);
+                TestPad.Button(fixture.Game, 6, false);
+                Assert.Equal(GameModes.Menu, Game1.GameMode);
+
+                // A chooses Resume, and is still down on the first frame back in play.
+                TestPad.Button(fixture.Game, 0, true);
+                Game1.GameMode = GameModes.Playing;
+                guff.DoInput(0);
+                TestPad.Button(fixture.Game, 0, false);
+                Assert.False(guff.keyJump);
+            });
+        }
+
+        [Fact]
+        public void AWalkIntoATrolleyPushesItAtAThirdOfTheRun()
+        {
+            fixture.Run(() =>
+            {
+                Map map = FloorMap();
+                Character[] c = new Character[24];
+                c[0] = Make(map, new Vector2(300f, 640f), 0, 0, 0);
+                Trolley trolley = new Trolley(map, new Vector2(350f, 640f), 0);
+                Game1.iManager.AddItem(trolley);
+                try
+                {
+                    ParticleManager pMan = new ParticleManager(null);
+                    Frames(c, pMan, 1);
+
+                    c[0].keyRight = true;
+                    Frames(c, pMan, 1);
+                    Assert.Equal(400f / 3f, trolley.ColMove, 3);
+                    Assert.Equal(400f / 3f, c[0].Trajectory.X, 3);
+
+                    c[0].keyRight = false;
+                    Frames(c, pMan, 30);
+                    Assert.Equal(0f, trolley.ColMove);
+                }
+                finally
+                {
+                    Game1.iManager.RemoveFromItems(trolley.MyItemRef);
+                }
+            });
+        }
+
+        [Fact]
+        public void APlayerBittenByATrapPlantStrikesBackAndHitsIt()
+        {
+            fixture.Run(() =>
+            {
+                Map map = FloorMap();
+                Character[] c = new Character[24];
+                c[0] = Make(map, new Vector2(400f, 640f), 0, 0, 0);
+                // The plant pins Guff to its own spot.
+                TrapPlant plant = new TrapPlant(map, new Vector2(400f, 640f));
+                Game1.iManager.AddItem(plant);
+                try
+                {
+                    ParticleManager pMan = new ParticleManager(null);
+                    Frames(c, pMan, 1);
+                    c[0].HP -= 6;
+                    Frames(c, pMan, 1);
+                    Assert.Equal("hit", c[0].AnimName);
+
+                    c[0].keyAttack = true;
+                    Frames(c, pMan, 1);
+                    c[0].keyAttack = false;
+
+                    Assert.Equal("attack", c[0].AnimName);
+                    Assert.Equal(90, plant.BreakPoints);
+                }
+                finally
+                {
+                    Game1.iManager.RemoveFromItems(plant.MyItemRef);
+                }
             });
         }
     }

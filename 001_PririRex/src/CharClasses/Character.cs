@@ -95,6 +95,7 @@ namespace PririRex.CharClasses
         private bool deathFadeStarted;
         private int padIndex;
         private GamePadState oldPad;
+        private Item pushedItem;
 
         public Character(Vector2 newLoc, CharDef newCharDef, int newId, int newTeam)
         {
@@ -139,6 +140,11 @@ namespace PririRex.CharClasses
             keySecondary = pad.Buttons.X == ButtonState.Pressed && oldPad.Buttons.X == ButtonState.Released;
             keyAttack = pad.Buttons.Y == ButtonState.Pressed && oldPad.Buttons.Y == ButtonState.Released;
 
+            // Dead, the player is behind the death menu, which Start or Back would swap for a
+            // pause menu or the inventory over a game that cannot go on.
+            if (DyingFrame >= 0)
+                return;
+
             if (pad.Buttons.Start == ButtonState.Pressed && oldPad.Buttons.Start == ButtonState.Released)
                 Game1.Menu.Pause();
 
@@ -149,6 +155,10 @@ namespace PririRex.CharClasses
                 Game1.GameMode = GameModes.Inventory;
             }
 
+            // Leaving play, every button counts as held until let go, or the press that closes
+            // the menu or inventory (A on Resume, Back) would act again on the first frame back.
+            if (Game1.GameMode != GameModes.Playing)
+                pad = new GamePadState(pad.ThumbSticks, pad.Triggers, new GamePadButtons(Buttons.A | Buttons.B | Buttons.X | Buttons.Y | Buttons.Start | Buttons.Back), pad.DPad);
             oldPad = pad;
         }
 
@@ -165,6 +175,9 @@ namespace PririRex.CharClasses
             if (DyingFrame < 0 && HP <= 0)
                 KillMe();
 
+            // The AI reads what is ahead the way the character faces now, before it turns.
+            CheckSurroundings(c);
+
             if (DyingFrame >= 0)
             {
                 DyingFrame += et;
@@ -174,7 +187,6 @@ namespace PririRex.CharClasses
             else if (Ai != null)
                 Ai.Update(c, Id, map);
 
-            CheckSurroundings(c);
             Control();
             Animate(et);
             Move(et);
@@ -359,7 +371,9 @@ namespace PririRex.CharClasses
         public void InitialisePowerEffect(int power)
         {
             float dir = Face == CharDir.Right ? 1f : -1f;
-            Vector2 loc = Location + new Vector2(dir * 48f, -HEIGHT / 2f);
+            // From the body's front edge, so a strike reaches what holds the character (a trap
+            // plant is hit only within 25 px of the spot it pins Guff to).
+            Vector2 loc = Location + new Vector2(dir * HALF_WIDTH, -HEIGHT / 2f);
             // Aim up or down with the stick.
             float aimY = keyUp ? -300f : keyDown ? 300f : 0f;
 
@@ -534,6 +548,8 @@ namespace PririRex.CharClasses
                 else Game1.Player2PlatformAdjust = Vector2.Zero;
             }
 
+            PushItems();
+
             float speedScale = effect == 1 ? 0.5f : 1f;
 
             // Sideways, stopping at walls.
@@ -637,6 +653,41 @@ namespace PririRex.CharClasses
                 return;
             }
             Location.Y = newY;
+        }
+
+        /// <summary>
+        /// A player walking into a movable map item pushes it at the walk divided by its
+        /// MoveFactor, and keeps to the item's pace; the push (ColMove) ends when the walk does.
+        /// </summary>
+        private void PushItems()
+        {
+            if (pushedItem != null)
+            {
+                pushedItem.ColMove = 0f;
+                pushedItem = null;
+            }
+            // Only players push: a monster would shove items (a trap plant) onto the player.
+            if (Team != 0 || State != CharState.Grounded || Trajectory.X == 0f)
+                return;
+
+            float dir = Math.Sign(Trajectory.X);
+            Item[] items = Game1.iManager.Items;
+            for (int i = 0; i < items.Length; i++)
+            {
+                Item item = items[i];
+                if (item == null || !item.Exists || !item.OnMap || !item.MapItem || item.Immovable || item.UnYeilding)
+                    continue;
+                // Touching as a pickup does, with the item ahead and at the feet: standing on the
+                // item (a trolley's ledge) is not pushing it.
+                if (item.InPickupBounds(Location) && (item.MapLocation.X - Location.X) * dir > 0f &&
+                    Location.Y > item.MapLocation.Y - 16f)
+                {
+                    Trajectory.X /= item.MoveFactor;
+                    item.ColMove = Trajectory.X;
+                    pushedItem = item;
+                    return;
+                }
+            }
         }
 
         private void Fall()
