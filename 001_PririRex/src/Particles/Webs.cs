@@ -13,19 +13,9 @@ namespace PririRex.Particles
         public Webs(Vector2 loc, Vector2 traj, float r, float g, float b, float a, float size, int icon)
         {
             PType = Particle.PARTICLE_WEBS;
-            location = loc;
-            trajectory = traj;
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-            this.size = size;
-            flag = icon;
             owner = -1;
-            rotation = Rand.GetRandomFloat(0f, 6.28f);
-            frame = 2f;
-            Exists = true;
             Recycle = true;
+            Reset(loc, traj, r, g, b, a, size, icon);
         }
 
         /// <summary>
