@@ -345,6 +345,9 @@ namespace PririRex
                 case MenuMode.Options:
                 case MenuMode.HowtoPlay:
                 case MenuMode.Arena:
+                    // Backing out of the waiting screen stops the hosting or joining.
+                    if (menuMode == MenuMode.Arena)
+                        Game1.netPlay.netConnect.Leave();
                     menuMode = MenuMode.Main;
                     Selection = MainSelection;
                     break;
@@ -359,6 +362,8 @@ namespace PririRex
 
         private void QuitToTitle(Game1 game)
         {
+            if (Game1.gameType == GameType.Arena)
+                Game1.netPlay.netConnect.Leave();
             menuMode = MenuMode.Main;
             Selection = 0;
             game.PlayTitle();

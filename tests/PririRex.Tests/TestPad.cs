@@ -93,6 +93,34 @@ namespace PririRex.Tests
             Pump(game);
         }
 
+        /// <summary>
+        /// A press in the running game: down for one frame, then up for wait frames.
+        /// </summary>
+        public static void Press(GameFixture fixture, int button, int wait = 16)
+        {
+            fixture.Run(() => Button(fixture.Game, button, true));
+            fixture.Step(1);
+            fixture.Run(() => Button(fixture.Game, button, false));
+            fixture.Step(wait);
+        }
+
+        /// <summary>
+        /// The stick pushed for one frame, then let go for the menus' 16-frame repeat wait.
+        /// </summary>
+        public static void Move(GameFixture fixture, float x, float y)
+        {
+            fixture.Run(() => Stick(fixture.Game, x, y));
+            fixture.Step(1);
+            fixture.Run(() => Stick(fixture.Game, 0, 0));
+            fixture.Step(16);
+        }
+
+        public static void Down(GameFixture fixture, int times)
+        {
+            for (int i = 0; i < times; i++)
+                Move(fixture, 0, -1);
+        }
+
         static void Pump(Game game)
         {
             object platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);

@@ -24,6 +24,21 @@ namespace PririRex.Net
             this.game = game;
         }
 
+        /// <summary>
+        /// Ends this copy's session when the arena or its waiting screen is left, so that
+        /// choosing Arena again hosts or joins afresh.
+        /// </summary>
+        public void Leave()
+        {
+            if (netPlay.netSession != null)
+                netPlay.netSession.Dispose();
+            netPlay.netSession = null;
+            netPlay.hosting = false;
+            netPlay.joined = false;
+            game = null;
+            started = false;
+        }
+
         public void Update()
         {
             if (game == null || started)
