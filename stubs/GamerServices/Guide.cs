@@ -1,7 +1,6 @@
 // Stands in for XNA 4.0's Microsoft.Xna.Framework.GamerServices.Guide, the console's system
 // overlay and licence check, which MonoGame lacks. The overlay never shows, message boxes close at
-// once with no button chosen, and the game counts as not bought (IsTrialMode is true); only a
-// test's own call may set it otherwise (the setter is internal, visible to PririRex.Tests alone).
+// once with no button chosen, and the game counts as not bought (IsTrialMode is true).
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +13,10 @@ namespace Microsoft.Xna.Framework.GamerServices
             get { return false; }
         }
 
-        public static bool IsTrialMode { get; internal set; } = true;
+        public static bool IsTrialMode
+        {
+            get { return true; }
+        }
 
         public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
         {

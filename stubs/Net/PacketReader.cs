@@ -21,7 +21,6 @@ namespace Microsoft.Xna.Framework.Net
         public int Position
         {
             get { return (int)BaseStream.Position; }
-            set { BaseStream.Position = value; }
         }
 
         public void Fill(byte[] bytes)

@@ -35,7 +35,7 @@ namespace PririRex.ItemClasses
             ActivePickup = false;
             InventoryItem = false;
             MapItem = true;
-            // The instant pickup already uses it; using it on touch as well gave two gas for one.
+            // Used once, by the instant pickup, and not on touch as well.
             AutoUse = false;
             InstantUse = true;
 

@@ -3,7 +3,6 @@ namespace PririRex.ItemClasses
     public enum ItemState
     {
         Air,
-        Grounded,
-        Floor
+        Grounded
     }
 }
