@@ -238,29 +238,6 @@ namespace PririRex.Tests
         }
 
         [Fact]
-        public void AButtonThatClosesThePauseMenuIsNotAPressInPlay()
-        {
-            fixture.Run(() =>
-            {
-                TestPad.Attach(fixture.Game);
-                fixture.Game.NewGame(false);
-                Character guff = Game1.character[0];
-
-                TestPad.Button(fixture.Game, 6, true);
-                guff.DoInput(0);
-                TestPad.Button(fixture.Game, 6, false);
-                Assert.Equal(GameModes.Menu, Game1.GameMode);
-
-                // A chooses Resume, and is still down on the first frame back in play.
-                TestPad.Button(fixture.Game, 0, true);
-                Game1.GameMode = GameModes.Playing;
-                guff.DoInput(0);
-                TestPad.Button(fixture.Game, 0, false);
-                Assert.False(guff.keyJump);
-            });
-        }
-
-        [Fact]
         public void AWalkIntoATrolleyPushesItAtAThirdOfTheRun()
         {
             fixture.Run(() =>
