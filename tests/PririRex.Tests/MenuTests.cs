@@ -187,8 +187,7 @@ namespace PririRex.Tests
         {
             fixture.Run(() =>
             {
-                // A new game moved on to another map (StartSelectedLevel would take the global
-                // flags from the empty save state, which then can't be written).
+                // A new game moved on to another map.
                 fixture.Game.NewGame();
                 Game1.map.Path = "guff2";
                 Game1.map.Read();
