@@ -74,6 +74,10 @@ namespace PririRex
             set { frameTime = value; }
         }
 
+        // Counts the updates spent on screens other than play, so that a player's input can
+        // tell that play was left since it last read the pad.
+        public static int UpdatesOutOfPlay = 0;
+
         private static Vector2 screenSize = new Vector2();
         public static Vector2 ScreenSize
         {
@@ -503,6 +507,8 @@ namespace PririRex
             // can use it for timing where needed.
             frameTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
             netPlay.netGame.frameTime = frameTime;
+            if (gameMode != GameModes.Playing)
+                UpdatesOutOfPlay++;
 
             // The logo shows once. PlayTitle clears Showlogo and switches to display mode.
             if (Showlogo)

@@ -83,24 +83,17 @@ namespace PririRex.Tests
         /// </summary>
         void Press(int button, int wait = 16)
         {
-            fixture.Run(() => TestPad.Button(fixture.Game, button, true));
-            fixture.Step(1);
-            fixture.Run(() => TestPad.Button(fixture.Game, button, false));
-            fixture.Step(wait);
+            TestPad.Press(fixture, button, wait);
         }
 
         void Move(float x, float y)
         {
-            fixture.Run(() => TestPad.Stick(fixture.Game, x, y));
-            fixture.Step(1);
-            fixture.Run(() => TestPad.Stick(fixture.Game, 0, 0));
-            fixture.Step(16);
+            TestPad.Move(fixture, x, y);
         }
 
         void Down(int times)
         {
-            for (int i = 0; i < times; i++)
-                Move(0, -1);
+            TestPad.Down(fixture, times);
         }
 
         [Fact]
@@ -232,6 +225,27 @@ namespace PririRex.Tests
             fixture.Run(() => Assert.Equal(MenuMode.Pause, Game1.Menu.menuMode));
 
             // Back held over from the menu into play is not a new press for the character.
+            fixture.Run(() => TestPad.Button(fixture.Game, TestPad.Back, true));
+            fixture.Step(10);
+            fixture.Run(() => TestPad.Button(fixture.Game, TestPad.Back, false));
+            fixture.Step(3);
+
+            fixture.Run(() => Assert.Equal(GameModes.Playing, Game1.GameMode));
+        }
+
+        [Fact]
+        public void BackThatLeavesARecordsNameEntryGoesBackToPlayNotIntoTheInventory()
+        {
+            fixture.Run(() => fixture.Game.NewGame());
+            fixture.Step(1);
+            // What finishing a level does: the first run claims the empty record, and the name
+            // entry opens from the map, not from the player's input.
+            fixture.Run(() =>
+            {
+                Game1.highScoresUI.GetTheScore();
+                Assert.Equal(GameModes.HighScores, Game1.GameMode);
+            });
+
             fixture.Run(() => TestPad.Button(fixture.Game, TestPad.Back, true));
             fixture.Step(10);
             fixture.Run(() => TestPad.Button(fixture.Game, TestPad.Back, false));

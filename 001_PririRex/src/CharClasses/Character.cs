@@ -95,6 +95,8 @@ namespace PririRex.CharClasses
         private bool deathFadeStarted;
         private int padIndex;
         private GamePadState oldPad;
+        // Game1.UpdatesOutOfPlay when oldPad was read.
+        private int oldPadOutOfPlay;
         private Item pushedItem;
 
         public Character(Vector2 newLoc, CharDef newCharDef, int newId, int newTeam)
@@ -128,6 +130,12 @@ namespace PririRex.CharClasses
         {
             GamePadState pad = GamePad.GetState((PlayerIndex)index);
             padIndex = index;
+            // Play was left for another screen since the last read (the pause menu, a record's
+            // name entry, a sign), so what is down now was pressed there and counts as held until
+            // let go, or the press that closed it would act again in play.
+            if (oldPadOutOfPlay != Game1.UpdatesOutOfPlay)
+                oldPad = pad;
+            oldPadOutOfPlay = Game1.UpdatesOutOfPlay;
 
             keyLeft = pad.ThumbSticks.Left.X < -0.1f;
             keyRight = pad.ThumbSticks.Left.X > 0.1f;
@@ -155,10 +163,6 @@ namespace PririRex.CharClasses
                 Game1.GameMode = GameModes.Inventory;
             }
 
-            // Leaving play, every button counts as held until let go, or the press that closes
-            // the menu or inventory (A on Resume, Back) would act again on the first frame back.
-            if (Game1.GameMode != GameModes.Playing)
-                pad = new GamePadState(pad.ThumbSticks, pad.Triggers, new GamePadButtons(Buttons.A | Buttons.B | Buttons.X | Buttons.Y | Buttons.Start | Buttons.Back), pad.DPad);
             oldPad = pad;
         }
 
