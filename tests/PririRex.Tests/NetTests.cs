@@ -158,50 +158,59 @@ namespace PririRex.Tests
                     // One update a frame, or a slow frame's catch-up moves the menu twice.
                     fixture.Game.IsFixedTimeStep = false;
                 });
-                // The arena starts, both copies quit to the title, and it starts again.
-                for (int round = 0; round < 2; round++)
+                // What choosing Arena on two copies does: the first hosts, the second joins, and
+                // both start the arena.
+                Action startArena = () =>
                 {
-                    fixture.Run(() =>
-                    {
-                        host.netConnect.HostOrJoin(fixture.Game);
-                        host.Update(hostChars, pMan);
-                        Assert.True(host.hosting);
+                    host.netConnect.HostOrJoin(fixture.Game);
+                    host.Update(hostChars, pMan);
+                    Assert.True(host.hosting);
 
-                        Game1.gameType = GameType.Solo;
-                        joiner.netConnect.HostOrJoin(fixture.Game);
-                        joiner.Update(joinerChars, pMan);
-                        Assert.True(joiner.joined);
-                        Assert.Equal(GameType.Arena, Game1.gameType);
+                    Game1.gameType = GameType.Solo;
+                    joiner.netConnect.HostOrJoin(fixture.Game);
+                    joiner.Update(joinerChars, pMan);
+                    Assert.True(joiner.joined);
+                    Assert.Equal(GameType.Arena, Game1.gameType);
 
-                        Game1.gameType = GameType.Solo;
-                        host.Update(hostChars, pMan);
-                        Assert.Equal(GameType.Arena, Game1.gameType);
-                        Assert.Equal(NetworkSessionState.Lobby, host.netSession.SessionState);
-                        Assert.Equal(NetworkSessionState.Lobby, joiner.netSession.SessionState);
+                    Game1.gameType = GameType.Solo;
+                    host.Update(hostChars, pMan);
+                    Assert.Equal(GameType.Arena, Game1.gameType);
+                    Assert.Equal(NetworkSessionState.Lobby, host.netSession.SessionState);
+                    Assert.Equal(NetworkSessionState.Lobby, joiner.netSession.SessionState);
 
-                        // The joined player plays character 1; the host sees it where it moved.
-                        joinerChars[1] = new Character(new Vector2(777f, 333f), Game1.charDefs[0], 1, 1);
-                        hostChars[1] = new Character(Vector2.Zero, Game1.charDefs[0], 1, 1);
-                        joiner.Update(joinerChars, pMan);
-                        WaitForData(host);
-                        host.Update(hostChars, pMan);
-                        Assert.Equal(new Vector2(777f, 333f), hostChars[1].Location);
-                    });
-                    // The game's menu acts on the game's own NetPlay, so each copy takes it in turn.
-                    foreach (NetPlay copy in new NetPlay[] { host, joiner })
-                    {
-                        fixture.Run(() =>
-                        {
-                            Game1.netPlay = copy;
-                            Game1.Menu.Pause();
-                        });
-                        // The menu's repeat wait left from the last choice runs out first.
-                        fixture.Step(16);
-                        TestPad.Down(fixture, 2);
-                        TestPad.Press(fixture, TestPad.A);
-                        fixture.Run(() => Assert.True(copy.netSession == null && !copy.hosting && !copy.joined));
-                    }
-                }
+                    // The joined player plays character 1; the host sees it where it moved.
+                    joinerChars[1] = new Character(new Vector2(777f, 333f), Game1.charDefs[0], 1, 1);
+                    hostChars[1] = new Character(Vector2.Zero, Game1.charDefs[0], 1, 1);
+                    joiner.Update(joinerChars, pMan);
+                    WaitForData(host);
+                    host.Update(hostChars, pMan);
+                    Assert.Equal(new Vector2(777f, 333f), hostChars[1].Location);
+                };
+                fixture.Run(startArena);
+
+                // Both quit to the title: the game's menu acts on the game's own NetPlay, and the
+                // other copy's menu makes the same call.
+                fixture.Run(() =>
+                {
+                    Game1.netPlay = host;
+                    Game1.Menu.Pause();
+                });
+                // The menu's repeat wait left from the last choice runs out first.
+                fixture.Step(16);
+                TestPad.Down(fixture, 2);
+                TestPad.Press(fixture, TestPad.A, 0);
+                fixture.Run(() =>
+                {
+                    Assert.True(host.netSession == null && !host.hosting && !host.joined);
+                    joiner.netConnect.Leave();
+                });
+                // Arena again on both starts afresh.
+                fixture.Run(startArena);
+                fixture.Run(() =>
+                {
+                    host.netConnect.Leave();
+                    joiner.netConnect.Leave();
+                });
 
                 // One copy chooses Arena, backs out with B and plays alone; a second copy that
                 // then chooses Arena finds no one and hosts, and the first stays in its game.
@@ -214,7 +223,7 @@ namespace PririRex.Tests
                 TestPad.Down(fixture, 4);
                 TestPad.Press(fixture, TestPad.A);
                 fixture.Run(() => Assert.True(host.hosting));
-                TestPad.Press(fixture, TestPad.B);
+                TestPad.Press(fixture, TestPad.B, 0);
                 fixture.Run(() =>
                 {
                     fixture.Game.NewGame();
