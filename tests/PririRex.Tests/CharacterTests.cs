@@ -148,6 +148,32 @@ namespace PririRex.Tests
         }
 
         [Fact]
+        public void APatrollingGnomeTurnsBackAtATeamMateJustAboveItsWay()
+        {
+            fixture.Run(() =>
+            {
+                Map map = FloorMap();
+                Character[] c = new Character[24];
+                // The player is out of the gnome's sight, so it patrols, facing left.
+                c[0] = Make(map, new Vector2(100f, 640f), 0, 0, 0);
+                c[1] = Make(map, new Vector2(800f, 640f), 1, 1, 1);
+                c[1].Face = CharDir.Left;
+                // A team-mate 80 above and 40 ahead; it is not updated, so it stays there.
+                c[2] = Make(map, new Vector2(760f, 560f), 1, 2, 1);
+                ParticleManager pMan = new ParticleManager(null);
+
+                Game1.FrameTime = 1f / 60f;
+                for (int f = 0; f < 120; f++)
+                {
+                    c[0].Update(new GameTime(), pMan, c);
+                    c[1].Update(new GameTime(), pMan, c);
+                }
+
+                Assert.True(c[1].Location.X > 760f);
+            });
+        }
+
+        [Fact]
         public void AKilledMonsterDropsTheItemItCarriesAndABone()
         {
             fixture.Run(() =>
@@ -179,6 +205,23 @@ namespace PririRex.Tests
                     }
                 }
                 Assert.Equal(2, dropped);
+            });
+        }
+
+        [Fact]
+        public void BonesTakenAgainWhenTheirPoolWrapsAreNeverInTwoItemSlots()
+        {
+            fixture.Run(() =>
+            {
+                fixture.Game.StartSelectedLevel("start");
+                Game1.iManager.PopulateMonsterDropsCache();
+                int before = Array.FindAll(Game1.iManager.Items, i => i is Bone).Length;
+                Game1.iManager.GenerateStandardDrop(new Vector2(600f, 600f), 1, 100);
+                // The cursor is at 100, so these 50 come round to the first 50 bones, still on
+                // the map.
+                Game1.iManager.GenerateStandardDrop(new Vector2(600f, 600f), 1, 50);
+
+                Assert.Equal(before + 100, Array.FindAll(Game1.iManager.Items, i => i is Bone).Length);
             });
         }
 

@@ -622,7 +622,7 @@ namespace PririRex.AI
                 {
                     if (me.Team == c[n].Team)
                     {
-                        if (me.Location.Y > c[n].Location.Y - 100 && me.Location.Y < c[n].Location.Y + 10) 
+                        if (c[n].Location.Y > me.Location.Y - 100 && c[n].Location.Y < me.Location.Y + 10) 
                         { 
                             if (face == CharDir.Right)
                             {

@@ -726,6 +726,9 @@ namespace PririRex.ItemClasses
                     // between -50 and -450.
                     newItem.Trajectory = Rand.GetRandomVector2(-300, 300, -50, -450);
                     newItem.TimerOn = true;
+                    // A bone the cursor comes round to may still be on the map; it leaves its old
+                    // slot first, so it is never in two.
+                    if (Items[newItem.MyItemRef] == newItem) Items[newItem.MyItemRef] = null;
                     AddItem(newItem);
                 }
             }
@@ -762,6 +765,7 @@ namespace PririRex.ItemClasses
                     newGas.Exists = true;
                     newGas.Activated = false;
                     newGas.Trajectory = Rand.GetRandomVector2(-500, 500, 0, -500);
+                    if (Items[newGas.MyItemRef] == newGas) Items[newGas.MyItemRef] = null;
                     AddItem(newGas);
                 }
             }
