@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
@@ -25,6 +26,11 @@ namespace PririRex.Tests
             PacketWriter writer = new PacketWriter();
             p.NetWrite(writer);
             return writer.TakeBytes();
+        }
+
+        static float Size(Particle p)
+        {
+            return (float)typeof(Particle).GetField("size", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p);
         }
 
         // Loopback delivers at once but not within the same call, so the session is pumped until
@@ -127,15 +133,46 @@ namespace PririRex.Tests
                     {
                         // The class made stands for the type code; every field after it must
                         // come back the same.
-                        Assert.Equal(kinds[i].GetType(), joinerPMan.Particles[i].GetType());
-                        Assert.Equal(Packet(kinds[i])[2..], Packet(joinerPMan.Particles[i])[2..]);
+                        Particle received = joinerPMan.Particles[i];
+                        Assert.Equal(kinds[i].GetType(), received.GetType());
+                        Assert.Equal(Packet(kinds[i])[2..], Packet(received)[2..]);
+                        // A received mote, star or flake grows and shrinks from the size it
+                        // rolled, as the sender's does.
+                        FieldInfo startSize = received.GetType().GetField("startSize", BindingFlags.NonPublic | BindingFlags.Instance);
+                        if (startSize != null)
+                            Assert.Equal(Size(received), (float)startSize.GetValue(received));
                     }
+                    // A received spit is tinted in one of its three colour columns, as the
+                    // sender's is.
+                    Assert.InRange(joinerPMan.Particles.Find(p => p is Spit).Flag, 1, 3);
                 }
                 finally
                 {
                     host.netSession.Dispose();
                     joiner.netSession.Dispose();
                 }
+            });
+        }
+
+        [Fact]
+        public void AReceivedFinderHeadsForTheSameFlowerAsTheSendersFinder()
+        {
+            // The start's script puts its two flowers on the map in the first update.
+            fixture.Run(() => fixture.Game.StartSelectedLevel("start"));
+            fixture.Step(1);
+            fixture.Run(() =>
+            {
+                Finder sent = new Finder(new Vector2(100f, 100f), Vector2.Zero, 0);
+                PacketReader reader = new PacketReader();
+                // The finder's fields follow the packet type, its type and Background.
+                reader.Fill(Packet(sent)[3..]);
+                Finder got = new Finder(reader);
+
+                ParticleManager pMan = new ParticleManager(null);
+                Game1.FrameTime = 1f / 60f;
+                sent.Update(Game1.FrameTime, Game1.map, pMan, Game1.Characters);
+                got.Update(Game1.FrameTime, Game1.map, pMan, Game1.Characters);
+                Assert.Equal(sent.trajectory, got.trajectory);
             });
         }
 

@@ -24,9 +24,6 @@ namespace PririRex.Particles
             Recycle = true;
             findATarget();
         }
-        /// <summary>
-        /// Target is not looked up here, so it keeps its default of Vector2.Zero.
-        /// </summary>
         public Finder(PacketReader reader)
         {
             location = new Vector2(NetPacker.ShortToBigFloat(reader.ReadInt16()),
@@ -36,6 +33,7 @@ namespace PririRex.Particles
             owner = NetPacker.SbyteToInt(reader.ReadSByte());
             frame = 6f;
             Exists = true;
+            findATarget();
         }
 
         public override void NetWrite(PacketWriter writer)

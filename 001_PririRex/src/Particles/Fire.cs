@@ -71,6 +71,7 @@ namespace PririRex.Particles
             maxTraj = new Vector2(NetPacker.ShortToBigFloat(reader.ReadInt16()), NetPacker.ShortToBigFloat(reader.ReadInt16()));
             TFrame = NetPacker.ByteToTinyFloat(reader.ReadByte());
             maxSize = NetPacker.ByteToTinyFloat(reader.ReadByte());
+            Gravity = reader.ReadBoolean();
 
             // The receiving machine rolls its own trajectory and size, so the sender's and
             // receiver's motes match in range but not in exact path.
@@ -80,6 +81,7 @@ namespace PririRex.Particles
             Exists = true;
             frame = TFrame;
             Additive = true;
+            startSize = size;
         }
 
         //Write The Particle Into The Packet
@@ -103,6 +105,7 @@ namespace PririRex.Particles
             // TFrame and maxSize go through the byte packer, so they arrive only to that packer's
             // precision and range.
             writer.Write(NetPacker.TinyFloatToByte(maxSize));
+            writer.Write(Gravity);
         }
 
         public override void Draw(SpriteBatch sprite, Texture2D spritesTex)
@@ -189,9 +192,8 @@ namespace PririRex.Particles
             Owner = -1;
             Exists = true;
             frame = (float)(8.0 * Math.PI);
-            // Received motes draw additively while locally created ones do not, so the two can
-            // look different on each machine.
-            Additive = true;
+            Additive = false;
+            startSize = size;
         }
 
         //Write The Particle Into The Packet
@@ -214,8 +216,6 @@ namespace PririRex.Particles
                 // startSize.
                 if (frame > 24.13f)
                 {
-                    // Receiver-side startSize is 0, so on a client this draws nothing until the
-                    // mote is reset.
                     size = startSize * (25.13f - frame);
                 }
                 if (frame < 1f)

@@ -34,7 +34,7 @@ namespace PririRex.Particles
             frame = NetPacker.ShortToSmallFloat(reader.ReadInt16());
 
             Exists = true;
-            Additive = true;
+            Additive = false;
         }
 
         public override void NetWrite(PacketWriter writer)

@@ -36,10 +36,6 @@ namespace PririRex.Particles
             Recycle = true;
         }
 
-        /// <summary>
-        /// Unlike the local constructor, this one leaves startSize at 0. The flake then draws at
-        /// size 0 once frame falls below 1.
-        /// </summary>
         public Snow(PacketReader reader)
         {
             location = new Vector2(NetPacker.ShortToBigFloat(reader.ReadInt16()), NetPacker.ShortToBigFloat(reader.ReadInt16()));
@@ -50,6 +46,7 @@ namespace PririRex.Particles
             frame = (float)Math.PI * 6.5f;
             Additive = false;
             rotation = Rand.GetRandomFloat(0, 6.28f);
+            startSize = size;
         }
 
         public override void NetWrite(PacketWriter writer)

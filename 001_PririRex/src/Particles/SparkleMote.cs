@@ -62,8 +62,7 @@ namespace PririRex.Particles
         }
 
         /// <summary>
-        /// The field order must match NetWrite. Gravity is not sent, so a mote received over the
-        /// network never falls.
+        /// The field order must match NetWrite.
         /// </summary>
         public SparkleMote(PacketReader reader)
         {
@@ -83,13 +82,13 @@ namespace PririRex.Particles
             // in the range TinyFloat can hold.
             TFrame = NetPacker.ByteToTinyFloat(reader.ReadByte());
             maxSize = NetPacker.ByteToTinyFloat(reader.ReadByte());
+            Gravity = reader.ReadBoolean();
 
             // The trajectory is rolled again on the receiver from the sent bounds, so it differs
             // from the sender's mote.
             trajectory = new Vector2(Rand.GetRandomFloat(minTraj.X, maxTraj.X), Rand.GetRandomFloat(minTraj.Y, maxTraj.Y));
-            // startSize is not set in this constructor, so a received mote keeps startSize 0 and
-            // draws at size 0 during its fade-in and fade-out.
             size = Rand.GetRandomFloat(0.1f, maxSize);
+            startSize = size;
 
             Owner = -1;
 
@@ -123,7 +122,7 @@ namespace PririRex.Particles
 
             writer.Write(NetPacker.TinyFloatToByte(TFrame));
             writer.Write(NetPacker.TinyFloatToByte(maxSize));
-
+            writer.Write(Gravity);
         }
 
         public override void Draw(SpriteBatch sprite, Texture2D spritesTex)
@@ -154,8 +153,6 @@ namespace PririRex.Particles
 
             float FrameTime = Game1.FrameTime;
 
-            // Only sender-made motes can have Gravity set, because the flag is not sent over the
-            // network.
             if (Gravity) trajectory.Y += FrameTime * Game1.Gravity;
 
             base.Update(gameTime, map, pMan, c);

@@ -57,7 +57,8 @@ namespace PririRex.Particles
       this.rotation = Rand.GetRandomFloat(-10.0f, 10.0f);
       this.Exists = true;
       frame = 15.0f;
-      this.Additive = true;
+      this.Additive = false;
+      MaxSize = size;
     }
 
     #region Implimentation
@@ -136,7 +137,8 @@ namespace PririRex.Particles
       MaxSize = size;
       type = icon;
 
-      if (type == 1) size = 0;
+      // Type 1 grows in from frame 15, so it starts there.
+      if (type == 1) { size = 0; frame = 15.0f; }
       if (type == 2) { size = 0; frame = MaxSize; }
     }
     #endregion

@@ -60,9 +60,9 @@ namespace PririRex.Particles
             //Additive
             Additive = true;
 
-            // Type is the last field in the packet, so it is read after owner. Colour is not set
-            // here, so r, g, b and flag stay at their defaults.
+            // Type is the last field in the packet, so it is read after owner.
             Type = NetPacker.ShortToInt(reader.ReadInt16());
+            SetColour(Type);
         }
 
         public override void NetWrite(PacketWriter writer)

@@ -62,17 +62,16 @@ namespace PririRex.Particles
             maxTraj = new Vector2(NetPacker.ShortToBigFloat(reader.ReadInt16()), NetPacker.ShortToBigFloat(reader.ReadInt16()));
             TFrame = NetPacker.ByteToTinyFloat(reader.ReadByte());
             maxSize = NetPacker.ByteToTinyFloat(reader.ReadByte());
+            Gravity = reader.ReadBoolean();
             // Trajectory and size are rolled again on this side, so a remote copy moves
             // differently from the sender's.
             trajectory = new Vector2(Rand.GetRandomFloat(minTraj.X, maxTraj.X), Rand.GetRandomFloat(minTraj.Y, maxTraj.Y));
-            // startSize is not set here, so the end-of-life shrink in Draw scales from 0 for
-            // network-built stars.
             size = Rand.GetRandomFloat(0.1f, maxSize);
             Owner = -1;
             Exists = true;
             frame = TFrame;
-            // Network-built stars draw additively while locally built ones do not.
-            Additive = true;
+            Additive = false;
+            startSize = size;
         }
 
         public override void NetWrite(PacketWriter writer)
@@ -96,7 +95,7 @@ namespace PririRex.Particles
             // inside the range that packing covers.
             writer.Write(NetPacker.TinyFloatToByte(TFrame));
             writer.Write(NetPacker.TinyFloatToByte(maxSize));
-
+            writer.Write(Gravity);
         }
 
         public override void Draw(SpriteBatch sprite, Texture2D spritesTex)
