@@ -49,6 +49,25 @@ namespace PririRex.Tests
             return store;
         }
 
+        // A save state as UpdateGameSaveStatus leaves it, ready to be written.
+        static GameSave ReadySave(string mapname)
+        {
+            GameSave save = new GameSave();
+            save.Mapname = mapname;
+            for (int i = 0; i < 8; i++)
+            {
+                save.InventoryItems[i] = "nothing";
+                save.ViewableInformation[i] = "";
+            }
+            save.saveReady = true;
+            return save;
+        }
+
+        string SavePath()
+        {
+            return Path.Combine(folder, "PririRex", "ExplodingImp", "game.sav");
+        }
+
         [Fact]
         public void SettingsAreWrittenAndReadBack_AReadBeforeTheContainerReopensWaitsForUpdate()
         {
@@ -153,6 +172,55 @@ namespace PririRex.Tests
             // The container was reopened after the failed read, and the file is still missing.
             store.Update();
             Assert.True(store.CheckForFile(Store.STORE_GAME));
+        }
+
+        [Fact]
+        public void ASaveAskedForBeforeTheSaveStateIsReadyKeepsTheLastSave()
+        {
+            Game1.CurrentSaveState = ReadySave("guff4");
+            Store store = OpenStore();
+            store.Write(Store.STORE_GAME);
+
+            Game1.CurrentSaveState = new GameSave();
+            store.Update();
+            store.Write(Store.STORE_GAME);
+            store.Update();
+            store.Read(Store.STORE_GAME);
+
+            Assert.Equal("guff4", Game1.CurrentSaveState.Mapname);
+        }
+
+        [Fact]
+        public void RequestsQueuedWhileTheContainerReopensAreAllCarriedOut()
+        {
+            Store store = OpenStore();
+            // A first start has no settings.sav; the read closes the container all the same.
+            store.Read(Store.STORE_SETTINGS);
+
+            Game1.CurrentSaveState = ReadySave("guff7");
+            store.Read(Store.STORE_SETTINGS);
+            store.Write(Store.STORE_GAME);
+            store.Update();
+            store.Update();
+
+            Assert.True(File.Exists(SavePath()));
+        }
+
+        [Fact]
+        public void AContainerThatFailedToOpenOpensOnceTheDeviceIsTakenAgain()
+        {
+            // A file where the saves' folder goes makes the first open fail.
+            string saves = Path.Combine(folder, "PririRex");
+            File.WriteAllText(saves, "");
+            Store store = OpenStore();
+            File.Delete(saves);
+
+            // The failed open asked for the device again; Update takes it and opens the container.
+            store.Update();
+            Game1.CurrentSaveState = ReadySave("guff3");
+            store.Write(Store.STORE_GAME);
+
+            Assert.True(File.Exists(SavePath()));
         }
     }
 }

@@ -108,13 +108,14 @@ namespace PririRex.Storage
                         // selection.
                         pendingDeviceAgain = false;
                         containerOpen = false;
+                        openingContainer = false;
                         GetDevice();
                     }
                 }
             }
 
-            // Queued requests run in this order. Each completed Read or Write closes the container
-            // and clears all four flags, so later requests in the list are skipped on that call.
+            // Queued requests run in this order. Each Read or Write closes the container, so the
+            // later requests in the list stay queued until it has opened again.
             if (containerOpen)
             {
                 if (pendingSettingsRead) Read(STORE_SETTINGS);
@@ -212,44 +213,47 @@ namespace PririRex.Storage
 
             // if the contaier is open, then write data
             if (container == null) return;
+            // Only this request leaves the queue; a failed write goes back on it below.
+            if (type == STORE_SETTINGS) pendingSettingsWrite = false;
+            if (type == STORE_GAME) pendingSaveWrite = false;
             try
             {
+                // A save state that is not ready has nothing to write, so the old save is kept.
+                if (type == STORE_GAME && !Game1.CurrentSaveState.saveReady) return;
+
                 // Deleting first means no bytes from the old file survive.
                 if (container.FileExists(fileName)) container.DeleteFile(fileName);
 
-                System.IO.BinaryWriter writer = new System.IO.BinaryWriter(container.CreateFile(fileName));
-                switch (type)
+                using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(container.CreateFile(fileName)))
                 {
-                    case STORE_SETTINGS:
-                        // write the settings
-                        Game1.settings.Write(writer);
-                        break;
-                    case STORE_GAME:
-                        // write save state
-                        if(Game1.CurrentSaveState.saveReady) Game1.CurrentSaveState.Write(writer);
-                        break;
+                    switch (type)
+                    {
+                        case STORE_SETTINGS:
+                            // write the settings
+                            Game1.settings.Write(writer);
+                            break;
+                        case STORE_GAME:
+                            // write save state
+                            if(Game1.CurrentSaveState.saveReady) Game1.CurrentSaveState.Write(writer);
+                            break;
+                    }
                 }
-
-                writer.Close();
             }
             catch
             {
                 // The finally block still runs on this return.
+                if (type == STORE_SETTINGS) pendingSettingsWrite = true;
+                if (type == STORE_GAME) pendingSaveWrite = true;
                 return; // can't write at moment - maybe next loop..........
             }
             finally
             {
                 // cposed container - end nicely.
                 if (container != null) container.Dispose();
-                // Disposing the container commits the write. Every pending flag is cleared whether
-                // the write succeeded or not.
+                // Disposing the container commits the write.
                 container = null;
                 containerOpen = false;
                 openingContainer = false;
-                pendingSettingsRead = false;
-                pendingSettingsWrite = false;
-                pendingSaveRead = false;
-                pendingSaveWrite = false;
 
                 // Reopened at once so the next request finds the container ready after Update
                 // polls it.
@@ -287,30 +291,31 @@ namespace PririRex.Storage
 
             // if the contaier is open, then read data
             if (container == null) return;
+            // Only this request leaves the queue.
+            if (type == STORE_SETTINGS) pendingSettingsRead = false;
+            if (type == STORE_GAME) pendingSaveRead = false;
             
             try
             {
-                // A missing file is not retried, because the finally block still closes the
-                // container and clears the flags.
+                // A missing file is not retried; the finally block still closes the container.
                 if (!container.FileExists(fileName))
                 {
                     return; // file not there... end
                 }
-                System.IO.BinaryReader reader = new System.IO.BinaryReader(container.OpenFile(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read) );
-
-                switch (type)
+                using (System.IO.BinaryReader reader = new System.IO.BinaryReader(container.OpenFile(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read) ))
                 {
-                    case STORE_SETTINGS:
-                        // read the settings
-                        Game1.settings.Read(reader);
-                        break;
-                    case STORE_GAME:
-                        // read save state
-                        Game1.CurrentSaveState.Read(reader);
-                        break;
+                    switch (type)
+                    {
+                        case STORE_SETTINGS:
+                            // read the settings
+                            Game1.settings.Read(reader);
+                            break;
+                        case STORE_GAME:
+                            // read save state
+                            Game1.CurrentSaveState.Read(reader);
+                            break;
+                    }
                 }
-
-                reader.Close();
             }
             catch
             {
@@ -323,10 +328,6 @@ namespace PririRex.Storage
                 container = null;
                 containerOpen = false;
                 openingContainer = false;
-                pendingSettingsRead = false;
-                pendingSettingsWrite = false;
-                pendingSaveRead = false;
-                pendingSaveWrite = false;
 
                 OpenContainer();
             }
