@@ -69,44 +69,50 @@ namespace PririRex.ItemClasses
                 return;
             }
 
-            // Path is overwritten with the string stored in the file, so it can differ from the
-            // path used to open it.
-            Path = r.ReadString();
-            ItemSheetIndex = r.ReadInt32();
-            SheetBlockSizeX = r.ReadInt32();
-            SheetBlockSizeY = r.ReadInt32();
-            NoOfItemsAcrossSheet = r.ReadInt32();
-            NoOfItemsDownSheet = r.ReadInt32();
-
-            // Frames and parts are read in exactly the order Write emits them. Any change in the
-            // part count per frame shifts every later field.
-            for (int i = 0; i < itemFrames.Length; i++)
+            // Closed even when a short or older file runs out before the last read.
+            try
             {
-                itemFrames[i].name = r.ReadString();
-                itemFrames[i].Duration = r.ReadInt32();
-                itemFrames[i].AnimEvent = r.ReadInt32();
-                itemFrames[i].Active = r.ReadBoolean();
+                // Path is overwritten with the string stored in the file, so it can differ from the
+                // path used to open it.
+                Path = r.ReadString();
+                ItemSheetIndex = r.ReadInt32();
+                SheetBlockSizeX = r.ReadInt32();
+                SheetBlockSizeY = r.ReadInt32();
+                NoOfItemsAcrossSheet = r.ReadInt32();
+                NoOfItemsDownSheet = r.ReadInt32();
+
+                // Frames and parts are read in exactly the order Write emits them. Any change in the
+                // part count per frame shifts every later field.
+                for (int i = 0; i < itemFrames.Length; i++)
+                {
+                    itemFrames[i].name = r.ReadString();
+                    itemFrames[i].Duration = r.ReadInt32();
+                    itemFrames[i].AnimEvent = r.ReadInt32();
+                    itemFrames[i].Active = r.ReadBoolean();
            
                    
 
-                for (int m = 0; m < itemFrames[i].Parts.Length; m++)
-                {
-                    // p is assigned into, so this only updates the frame if ItemPart is a class.
-                    ItemPart p = itemFrames[i].Parts[m];
-                    p.Index = r.ReadInt32();
-                    p.Location.X = r.ReadSingle();
-                    p.Location.Y = r.ReadSingle();
-                    p.Rotation = r.ReadSingle();
-                    p.Scaling.X = r.ReadSingle();
-                    p.Scaling.Y = r.ReadSingle();
-                    p.Flip = r.ReadInt32();
+                    for (int m = 0; m < itemFrames[i].Parts.Length; m++)
+                    {
+                        // p is assigned into, so this only updates the frame if ItemPart is a class.
+                        ItemPart p = itemFrames[i].Parts[m];
+                        p.Index = r.ReadInt32();
+                        p.Location.X = r.ReadSingle();
+                        p.Location.Y = r.ReadSingle();
+                        p.Rotation = r.ReadSingle();
+                        p.Scaling.X = r.ReadSingle();
+                        p.Scaling.Y = r.ReadSingle();
+                        p.Flip = r.ReadInt32();
 
+
+                    }
 
                 }
-
             }
-
-            r.Close();
+            finally
+            {
+                r.Close();
+            }
             Console.WriteLine("Loaded.");
 
 

@@ -45,7 +45,8 @@ namespace PririRex.MapClasses
 
         public void Draw(float scale, Microsoft.Xna.Framework.Vector2 Location, int curItemFrame, Microsoft.Xna.Framework.Vector2 Scroll, bool InPallett, SpriteBatch sprite)
         {
-            scale *= PallettScale;
+            // In the palette, blocks over 70 pixels are shrunk to fit their slot.
+            scale *= InPallett ? shrinkage : PallettScale;
             Rectangle sourceRectangle = new Rectangle();
             if (!DeSync)
             {

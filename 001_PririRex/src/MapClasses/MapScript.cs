@@ -55,12 +55,17 @@ namespace PririRex.MapClasses
             }
             else
             {
-                // Keeps executing lines until a Wait or Stop sets cont; a script with neither
-                // keeps incrementing curLine past the last of the 128 slots in this loop.
+                // Keeps executing lines until a Wait or Stop sets cont; running past the last of
+                // the 128 slots ends the script as a Stop does.
                 bool cont = false;
                 while(cont == false)
                 {
                     curLine++;
+                    if (curLine >= Lines.Length)
+                    {
+                        IsReading = false;
+                        break;
+                    }
 
                     // Null slots are stepped over without ending the loop, so gaps between
                     // commands cost nothing but a loop pass.

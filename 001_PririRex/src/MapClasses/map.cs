@@ -199,6 +199,7 @@ namespace PririRex.MapClasses
                     }
                 }
             }
+            myFile.Close();
         }
         public SegmentDefinition[] SegmentDefinitions
         {
@@ -248,6 +249,7 @@ namespace PririRex.MapClasses
                     AnimSegDef[src] = new AnimatedMapSegment(name, StateFrames, Flag, ReplayFrame, Desync, anim);
                 }
             }
+            myFile.Close();
         }
         public AnimatedMapSegment[] AnimatedSegmentDefinitions
         {
@@ -422,11 +424,11 @@ namespace PririRex.MapClasses
                 // instead of stepping forward.
                 if (TempSeg.Activate < 1) TempSeg.curFrame++;
                 else TempSeg.curFrame = TempSeg.Activate;
-                // An inactive frame, or stepping past the last frame, both return to ReplayFrame,
+                // Stepping past the last frame, or an inactive frame, both return to ReplayFrame,
                 // so the animation loops from there instead of from frame 0.
-                if (!AnimSegDef[TempSeg.Index].Animation.ItemFrames[TempSeg.curFrame].Active)
-                    TempSeg.curFrame = AnimSegDef[TempSeg.Index].ReplayFrame;
                 if (!(TempSeg.curFrame < AnimSegDef[TempSeg.Index].Animation.ItemFrames.Length))
+                    TempSeg.curFrame = AnimSegDef[TempSeg.Index].ReplayFrame;
+                if (!AnimSegDef[TempSeg.Index].Animation.ItemFrames[TempSeg.curFrame].Active)
                     TempSeg.curFrame = AnimSegDef[TempSeg.Index].ReplayFrame;
             }
             mapSeg[Layer, Segment] = TempSeg;
@@ -493,19 +495,21 @@ namespace PririRex.MapClasses
         public void Write()
         {
             // The write order must match Read field for field.
-            System.IO.BinaryWriter myWriter = new System.IO.BinaryWriter(System.IO.File.Open("data/" + path + ".pmp",System.IO.FileMode.Create));
+            System.IO.BinaryWriter myWriter = new System.IO.BinaryWriter(System.IO.File.Open("data/maps/" + path + ".pmp",System.IO.FileMode.Create));
             
             myWriter.Write(xSize);
             myWriter.Write(ySize);
             myWriter.Write(SegmentsPerLayer);
             myWriter.Write(NumberOfLedges);
+            myWriter.Write(NumberOfMapPaths);
             for (int i = 0; i < ledges.Length; i++)
             {
                 myWriter.Write(ledges[i].totalNodes);
                 for (int j = 0; j < ledges[i].totalNodes; j++)
                 {
-                    myWriter.Write(ledges[i].Nodes[j].X);
-                    myWriter.Write(ledges[i].Nodes[j].Y);
+                    // Read doubles the nodes, so they are stored at half scale.
+                    myWriter.Write(ledges[i].Nodes[j].X / 2);
+                    myWriter.Write(ledges[i].Nodes[j].Y / 2);
                 }
                 myWriter.Write(ledges[i].flags);
             }
@@ -514,8 +518,8 @@ namespace PririRex.MapClasses
                 myWriter.Write(mapPaths[i].totalNodes);
                 for (int j = 0; j < mapPaths[i].totalNodes; j++)
                 {
-                    myWriter.Write(mapPaths[i].PathNodes[j].X);
-                    myWriter.Write(mapPaths[i].PathNodes[j].Y);
+                    myWriter.Write(mapPaths[i].PathNodes[j].X / 2);
+                    myWriter.Write(mapPaths[i].PathNodes[j].Y / 2);
                 }
                 myWriter.Write(mapPaths[i].flags);
             }
@@ -627,6 +631,8 @@ namespace PririRex.MapClasses
             for (int i = 0; i < mapScript.Lines.Length; i++)
             {
                 string testString = myReader.ReadString();
+                // Kept as read, so Write saves the script back.
+                Scripts[i] = testString;
                 if (testString.Length > 0)
                     mapScript.Lines[i] = new MapScriptLine(testString);
                 else mapScript.Lines[i] = null;
@@ -1141,7 +1147,7 @@ namespace PririRex.MapClasses
             if (CheckCol(loc)) return true;
             // Only the first 16 ledges are checked, and only those with flag 1 and at least two
             // nodes. A point whose Y is greater than the ledge's Y at that X counts as colliding.
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < 16 && i < ledges.Length; i++)
             {
                 if (ledges[i].totalNodes > 1)
                 {
