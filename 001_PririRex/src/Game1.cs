@@ -1316,7 +1316,7 @@ namespace PririRex
             {
                 if (FrontLayerToBack)
                     map.Draw(spriteBatch, mapsTex, mapBackTex,
-                       2, 3);
+                       0, 3);
                 else
                     map.Draw(spriteBatch, mapsTex, mapBackTex,
                    0, 2);

@@ -41,6 +41,7 @@ namespace PririRex.Audio
             }
             else
             {
+               Playing = false;
                if (musicCue != null)
                {
                   if (!musicCue.IsStopped)

@@ -132,9 +132,10 @@ namespace PririRex.DisplayClasses
             Trajectory = trajectory;
             Location = location;
             moving = true;
-            // No centering here, so Destination and Scaling keep whatever setParams leaves (zero
-            // and 1 by default).
+            // Heads for the screen centre like the other overload, but at the given speed.
             setParams();
+            CalculateCentering();
+            Trajectory = trajectory;
         }
         #endregion
 

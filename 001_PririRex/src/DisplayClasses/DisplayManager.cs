@@ -38,6 +38,8 @@ namespace PririRex.DisplayClasses
 
         GamePadState PadState = new GamePadState();
         GamePadState OldState = new GamePadState();
+        // The splash screen looks at all four pads, each against its own last state.
+        GamePadState[] SplashOldStates = new GamePadState[4];
 
         #region toggles for deciding what to draw
         bool DisplayExitB = true;
@@ -115,8 +117,8 @@ namespace PririRex.DisplayClasses
             if ((DisplayExitB))
                 DrawExitB();
 
-            // Controller polling happens inside Draw, and it overwrites PadState and OldState used
-            // by DoInput.
+            // Controller polling happens inside Draw, and it overwrites the PadState used by
+            // DoInput.
             if (SelectPad)
                 SplashFindController();
 
@@ -185,32 +187,32 @@ namespace PririRex.DisplayClasses
         public void SplashFindController()
         {
             // Whichever of the four pads pressed B, Start, Back or A last in this loop becomes the
-            // player pad. All pads share one OldState.
+            // player pad.
             for (int c = 0; c < 4; c++)
             {
                 PadState = GamePad.GetState((PlayerIndex)c);
 
-                if (PadState.Buttons.B == ButtonState.Pressed && OldState.Buttons.B == ButtonState.Released)
+                if (PadState.Buttons.B == ButtonState.Pressed && SplashOldStates[c].Buttons.B == ButtonState.Released)
                 {
                     Game1.PlayerPadIndex = c;
                 }
 
-                if (PadState.Buttons.Start == ButtonState.Pressed && OldState.Buttons.Start == ButtonState.Released)
+                if (PadState.Buttons.Start == ButtonState.Pressed && SplashOldStates[c].Buttons.Start == ButtonState.Released)
                 {
                     Game1.PlayerPadIndex = c;
                 }
 
-                if (PadState.Buttons.Back == ButtonState.Pressed && OldState.Buttons.Back == ButtonState.Released)
+                if (PadState.Buttons.Back == ButtonState.Pressed && SplashOldStates[c].Buttons.Back == ButtonState.Released)
                 {
                     Game1.PlayerPadIndex = c;
                 }
 
-                if (PadState.Buttons.A == ButtonState.Pressed && OldState.Buttons.A == ButtonState.Released)
+                if (PadState.Buttons.A == ButtonState.Pressed && SplashOldStates[c].Buttons.A == ButtonState.Released)
                 {
                     Game1.PlayerPadIndex = c;
                 }
 
-
+                SplashOldStates[c] = PadState;
             }
             alphabetDraw.Draw("PRESS START", new Vector2(470, 620), Color.White, Justification.Left, 0.7f);
         }

@@ -587,8 +587,8 @@ namespace PririRex.GUI
             for(int TileCount=0;TileCount<Game1.NumberOfLevels;TileCount++)
             TilePositions[TileCount]= InitialTilePosition;
 
-            // CurrentLevel + 1 is indexed with no LevelsCompleted check, so this needs
-            // CurrentLevel below NumberOfLevels - 1.
+            // The last level has no tile after it.
+            if (CurrentLevel + 1 < Game1.NumberOfLevels)
             NewTilePositions[CurrentLevel + 1].Y = InitialTilePosition.Y + 400;
 
             if(CurrentLevel>0)

@@ -381,7 +381,7 @@ namespace PririRex.ItemClasses
                                 if (sec2 > -1 && sec1 > -1)
                                 {
                                     float LedgeY1;
-                                    float LedgeY2 = map.GetLedgeYLoc(i, sec2, pLoc.X);
+                                    float LedgeY2 = map.GetLedgeYLoc(i, sec1, pLoc.X);
                                     LedgeY1 = map.GetLedgeYLoc(i, sec2, MapLocation.X);
                                     // Lands when the item crosses the ledge line from above during
                                     // this tick.
@@ -508,9 +508,8 @@ namespace PririRex.ItemClasses
                 ItemPart AnimPart = Frame.Parts[i];
                 if (!(AnimPart.Index < 1000))
                 {
-                    // flip is never reset inside the loop, so once one part flips, every later
-                    // part in the frame also flips.
-                    if (FlipAll && AnimPart.Flip == 0 || !FlipAll && AnimPart.Flip == 1) flip = true;
+                    // Each part is flipped on its own.
+                    flip = FlipAll && AnimPart.Flip == 0 || !FlipAll && AnimPart.Flip == 1;
                     Vector2 loc = AnimPart.Location * Scale + MapLocation;
                     if (flip) loc = new Vector2(-AnimPart.Location.X, AnimPart.Location.Y) * Scale + MapLocation;
                     DrawParticles(AnimPart.Index - 1000, loc, pMan);

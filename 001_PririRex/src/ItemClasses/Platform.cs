@@ -172,7 +172,7 @@ namespace PririRex.ItemClasses
             if (Occupied == 1)
             {
                 // Outside the path's x range the platform stays still.
-                if (Game1.Player1Location.X >= StartNode.X && Game1.Player1Location.X <= FinalNode.X)
+                if (Game1.Player1Location.X >= Math.Min(StartNode.X, FinalNode.X) && Game1.Player1Location.X <= Math.Max(StartNode.X, FinalNode.X))
                 {
                     Height = CalculateHeight(Game1.Player1Location);
 
@@ -186,7 +186,7 @@ namespace PririRex.ItemClasses
             }
             else
             {
-                if (Game1.Player2Location.X >= StartNode.X && Game1.Player2Location.X <= FinalNode.X)
+                if (Game1.Player2Location.X >= Math.Min(StartNode.X, FinalNode.X) && Game1.Player2Location.X <= Math.Max(StartNode.X, FinalNode.X))
                 {
                     Height = CalculateHeight(Game1.Player2Location);
 

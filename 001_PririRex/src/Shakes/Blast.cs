@@ -19,7 +19,7 @@ namespace PririRex.Shakes
         public void Update()
         {
             // Value can dip slightly below zero for one frame before being reset to 0.
-            if (val >= 0)
+            if (val > 0)
                 val -= Game1.FrameTime * 5;
             else if (val < 0)
                 val = 0;
