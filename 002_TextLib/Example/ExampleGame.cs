@@ -36,8 +36,6 @@ namespace TextLibExample
             MouseState mouse = Mouse.GetState();
             bool pressed = mouse.LeftButton == ButtonState.Pressed;
 
-            // DrawClickText leaves Colour yellow after a hover, so the plain line sets it back.
-            text.Colour = Color.White;
             text.DrawText(40, 40, "DrawText: a plain line");
             text.DrawText(40, 80, "DrawText with a colour", Color.Orange);
             // A click counts once, on the frame the button goes down.

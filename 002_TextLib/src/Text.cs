@@ -41,9 +41,10 @@ namespace TextLib
         }
         public bool DrawClickText(int x, int y, string s, int mosX, int mosY, bool mouseClick)
         {
-            // Resets hover yellow from the previous call back to white, but a red colour set by
-            // the caller is kept.
+            // Clickable text is white unless the caller set red, which is kept; hover draws it
+            // yellow without changing that colour.
             if (colour != Color.Red) colour = Color.White;
+            Color drawColour = colour;
             bool result = false;
             try
             {
@@ -51,13 +52,14 @@ namespace TextLib
                 // as outside.
                 if (mosX > x && mosY > y && mosX < x + (font.MeasureString(s).X * size) && mosY < y + (font.MeasureString(s).Y * size))
                 {
-                    colour = Color.Yellow;
+                    drawColour = Color.Yellow;
                     if (mouseClick == true) result = true;
                 }
-                DrawText(x, y, s);
+                DrawText(x, y, s, drawColour);
                 return result;
             }
-            catch { return result; }
+            // A string the font can't measure is drawn as DrawText draws it, with no hover.
+            catch { DrawText(x, y, s); return result; }
         }
     }
 }
