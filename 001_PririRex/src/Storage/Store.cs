@@ -234,7 +234,7 @@ namespace PririRex.Storage
                             break;
                         case STORE_GAME:
                             // write save state
-                            if(Game1.CurrentSaveState.saveReady) Game1.CurrentSaveState.Write(writer);
+                            Game1.CurrentSaveState.Write(writer);
                             break;
                     }
                 }
