@@ -6,9 +6,9 @@ namespace TextLib
 {
     public class Text
     {
-        private Microsoft.Xna.Framework.Graphics.SpriteFont font;
-        private Microsoft.Xna.Framework.Graphics.SpriteBatch sprite;
-        public Microsoft.Xna.Framework.Color Colour { get { return colour; } set { colour = value; } }
+        private SpriteFont font;
+        private SpriteBatch sprite;
+        public Color Colour { get { return colour; } set { colour = value; } }
         private float size = 1;
         public float Size { get { return size; } set { size = value; } }
         private Color colour = Color.White;
