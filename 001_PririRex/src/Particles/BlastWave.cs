@@ -15,7 +15,7 @@ namespace PririRex.Particles
        
         public BlastWave(Vector2 loc, Vector2 traj, int owner)
         {
-            PType = 21;
+            PType = Particle.PARTICLE_BLASTWAVE;
             location = loc;
             trajectory = traj;
             this.owner = owner;
@@ -40,8 +40,8 @@ namespace PririRex.Particles
         {
             // Header: 3 for a particle packet, 21 for the BlastWave type, then the Background
             // flag.
-            writer.Write((byte)3);
-            writer.Write((byte)21);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_BLASTWAVE);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));

@@ -62,7 +62,7 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             writer.Write((byte)(PacketType.Particle));
-            writer.Write((byte)(parType.blood));
+            writer.Write(parType.blood);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(location.X));
             writer.Write(NetPacker.BigFloatToShort(location.Y));

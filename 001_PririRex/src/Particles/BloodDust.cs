@@ -16,7 +16,7 @@ namespace PririRex.Particles
         {
             location = loc;
             trajectory = traj;
-            PType = 2;
+            PType = Particle.PARTICLE_BLOOD_DUST;
             this.r = r;
             this.g = g;
             this.b = b;
@@ -58,10 +58,10 @@ namespace PririRex.Particles
         /// <param name="writer"></param>
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
+            writer.Write((byte)Net.PacketType.Particle);
             // 2 matches this class's PType, so the receiving side can tell a BloodDust packet
             // apart.
-            writer.Write((byte)2);
+            writer.Write(Particle.PARTICLE_BLOOD_DUST);
             writer.Write(Background);
             // Fields are packed into shorts and bytes, so values come back approximate. Order must
             // match the packet constructor: four shorts, four bytes, one short, one sbyte.
@@ -87,7 +87,7 @@ namespace PririRex.Particles
             // flag picks a 64-pixel column, for example flag 3 reads from x = 192. The 32,32
             // origin rotates and scales around the centre. Alpha is scaled by frame, so frame 1
             // gives full a.
-            sprite.Draw(spritesTex, GameLoction, new Rectangle(flag * 64, 0, 64, 64), new Microsoft.Xna.Framework.Color(new Vector4(r, g, b, a * frame)), rotation, new Vector2(32, 32), size, SpriteEffects.None, 1.0f);
+            sprite.Draw(spritesTex, GameLoction, new Rectangle(flag * 64, 0, 64, 64), new Color(new Vector4(r, g, b, a * frame)), rotation, new Vector2(32, 32), size, SpriteEffects.None, 1.0f);
         }
 
 

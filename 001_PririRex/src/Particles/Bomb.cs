@@ -14,7 +14,7 @@ namespace PririRex.Particles
     {
         public Bomb(Vector2 loc, Vector2 traj, int owner)
         {
-            PType = 18;
+            PType = Particle.PARTICLE_BOMB;
             location = loc;
             trajectory = traj;
             this.owner = owner;
@@ -42,8 +42,8 @@ namespace PririRex.Particles
         {
             // The first byte is the net kind and the second is the particle type. Both need to
             // match what the reading side switches on.
-            writer.Write((byte)3); //netType
-            writer.Write((byte)18);
+            writer.Write((byte)PacketType.Particle); //netType
+            writer.Write(Particle.PARTICLE_BOMB);
             writer.Write(Background);
             // Positions and velocities are squeezed into shorts to keep packets small, so they may
             // lose precision on the way.

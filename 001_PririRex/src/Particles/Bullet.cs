@@ -19,7 +19,7 @@ namespace PririRex.Particles
         {
             // Type 3 is written as the second header byte and selects this class on the receiving
             // side.
-            PType = 3;
+            PType = Particle.PARTICLE_BULLET;
             location = loc;
             trajectory = traj;
             this.owner = owner;
@@ -65,9 +65,9 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             //1 byte/bool
-            writer.Write((byte)3);
+            writer.Write((byte)PacketType.Particle);
             //1 byte/bool
-            writer.Write((byte)3);
+            writer.Write(Particle.PARTICLE_BULLET);
             //1 byte/bool
             //also 1 byte
             writer.Write(Background);

@@ -18,7 +18,7 @@ namespace PririRex.Particles
         int Chase = 0;
         public FairyTwinkle(Vector2 loc, Vector2 traj, int owner)
         {
-            PType = 23;
+            PType = Particle.PARTICLE_FAIRY_TWINKLE;
             location = loc;
             trajectory = traj;
             this.owner = owner;
@@ -38,8 +38,8 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
-            writer.Write((byte)23);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_FAIRY_TWINKLE);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));

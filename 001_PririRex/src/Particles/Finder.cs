@@ -14,7 +14,7 @@ namespace PririRex.Particles
 
         public Finder(Vector2 loc, Vector2 traj, int owner)
         {
-            this.PType = 25;
+            this.PType = Particle.PARTICLE_FINDER;
             location = loc;
             trajectory = traj;
             this.owner = owner;
@@ -38,8 +38,8 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
-            writer.Write((byte)25);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_FINDER);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(this.location.X));
             writer.Write(NetPacker.BigFloatToShort(this.location.Y));
@@ -48,7 +48,7 @@ namespace PririRex.Particles
             writer.Write(NetPacker.IntToSbyte(this.owner));
         }
 
-        public override void Update(float gameTime, PririRex.MapClasses.Map map, ParticleManager pMan, PririRex.CharClasses.Character[] c)
+        public override void Update(float gameTime, PririRex.MapClasses.Map map, ParticleManager pMan, Character[] c)
         {
             setTrajectory();
             pMan.AddMoteTrail(17, location);  

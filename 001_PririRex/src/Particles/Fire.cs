@@ -33,7 +33,7 @@ namespace PririRex.Particles
         public MultiMote(Vector2 loc, float r, float g, float b, float a, float MaxSize, float Frame, Vector2 MinTraj,
             Vector2 MaxTraj, bool gravity)
         {
-            PType = 19;
+            PType = Particle.PARTICLE_MULTI_MOTE;
             maxSize = MaxSize;
             TFrame = Frame;
             maxTraj = MaxTraj;
@@ -89,7 +89,7 @@ namespace PririRex.Particles
         {
             writer.Write((byte)PacketType.DoParticle);
             // Type byte 19 matches PType and selects this class when the packet is read.
-            writer.Write((byte)19);
+            writer.Write(Particle.PARTICLE_MULTI_MOTE);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(location.X));
             writer.Write(NetPacker.BigFloatToShort(location.Y));
@@ -119,7 +119,7 @@ namespace PririRex.Particles
                 // Frame doubles as the rotation in radians, so the mote spins as its life counts
                 // down.
                 sprite.Draw(spritesTex, this.GameLoction, new Rectangle(448, 0, 64, 64),
-                new Color(r, g, b, this.a), frame, new Vector2(32, 32), size, 0, 1);
+                new Color(r, g, b, this.a), frame, new Vector2(32, 32), size, SpriteEffects.None, 1);
 
         }
 
@@ -127,9 +127,8 @@ namespace PririRex.Particles
         {
             // Uses the global frame time rather than the gameTime argument, so gravity follows the
             // same step as the rest of the game.
-            float seconds = Game1.FrameTime;
             if (Gravity)
-                this.trajectory.Y += (seconds * Game1.Gravity);
+                this.trajectory.Y += (Game1.FrameTime * Game1.Gravity);
             base.Update(gameTime, map, pMan, c);
         }
 
@@ -165,7 +164,7 @@ namespace PririRex.Particles
         float startSize = 0;
         public Mote(Vector2 loc, float r, float g, float b, float a)
         {
-            PType = 15;
+            PType = Particle.PARTICLE_MOTE;
             location = loc;
             trajectory = new Vector2(Rand.GetRandomFloat(15f, 25f), Rand.GetRandomFloat(30f, 50f));
             size = Rand.GetRandomFloat(0.2f, 1f);
@@ -200,7 +199,7 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             writer.Write((byte)PacketType.DoParticle);
-            writer.Write((byte)15);
+            writer.Write(Particle.PARTICLE_MOTE);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(location.X));
             writer.Write(NetPacker.BigFloatToShort(location.Y));
@@ -223,7 +222,7 @@ namespace PririRex.Particles
                     size = startSize * frame;
                 }
                 sprite.Draw(spritesTex, this.GameLoction, new Rectangle(448, 0, 64, 64),
-                new Color(r, g, b, this.a), frame, new Vector2(32, 32), size, 0, 1);
+                new Color(r, g, b, this.a), frame, new Vector2(32, 32), size, SpriteEffects.None, 1);
 
         }
 
@@ -247,7 +246,7 @@ namespace PririRex.Particles
     {
         public Fire(Vector2 loc, Vector2 traj, float size, int icon)
         {
-            PType = 4;
+            PType = Particle.PARTICLE_FIRE;
             location = loc;
             trajectory = traj;
             this.size = size;
@@ -277,7 +276,7 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             writer.Write((byte)PacketType.DoParticle);
-            writer.Write((byte)4);
+            writer.Write(Particle.PARTICLE_FIRE);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(location.X));
             writer.Write(NetPacker.BigFloatToShort(location.Y));
@@ -337,7 +336,7 @@ namespace PririRex.Particles
                 this.rotation = -frame * 11 + size * 20;
 
             sprite.Draw(spritesTex, this.GameLoction, drawRect,
-                new Color(new Vector4(r, g, b, 1f)), this.rotation, new Vector2(32, 32), mod, 0, 1);
+                new Color(new Vector4(r, g, b, 1f)), this.rotation, new Vector2(32, 32), mod, SpriteEffects.None, 1);
 
         }
 

@@ -65,7 +65,7 @@ namespace PririRex.Particles
 
         public override void Draw(SpriteBatch sprite, Texture2D spritesTex)
         {
-            sprite.Draw(spritesTex, GameLoction, new Rectangle(flag * 64, 0, 64, 64), new Color(new Vector4(1, 1, 1, (float)Math.Sin(frame / 2) * 0.2f)), rotation + frame / 4, new Vector2(32, 32), size, 0, 1);
+            sprite.Draw(spritesTex, GameLoction, new Rectangle(flag * 64, 0, 64, 64), new Color(new Vector4(1, 1, 1, (float)Math.Sin(frame / 2) * 0.2f)), rotation + frame / 4, new Vector2(32, 32), size, SpriteEffects.None, 1);
         }
 
         /// <summary>

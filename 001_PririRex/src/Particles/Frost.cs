@@ -40,7 +40,7 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             writer.Write((byte)(PacketType.Particle));
-            writer.Write((byte)(parType.frost));
+            writer.Write(parType.frost);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(location.X));
             writer.Write(NetPacker.BigFloatToShort(location.Y));

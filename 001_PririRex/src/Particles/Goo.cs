@@ -9,7 +9,7 @@ namespace PririRex.Particles
   {
     public Goo(Vector2 loc)
     {
-      PType = 16;
+      PType = Particle.PARTICLE_GOO;
       location = loc;
       trajectory = new Vector2(0,10);
       size = Rand.GetRandomFloat(0.5f,1.5f);
@@ -52,8 +52,8 @@ namespace PririRex.Particles
 
     public override void NetWrite(PacketWriter writer)
     {
-      writer.Write((byte)3);
-      writer.Write((byte)16);
+      writer.Write((byte)PacketType.Particle);
+      writer.Write(Particle.PARTICLE_GOO);
       writer.Write(Background);
       writer.Write(NetPacker.BigFloatToShort(location.X));
       // Colour, size and cell are not sent. The receiver chooses its own.

@@ -14,7 +14,7 @@ namespace PririRex.Particles
     {
         public Heat(Vector2 loc, Vector2 traj, float size)
         {
-            this.PType = 6;
+            this.PType = Particle.PARTICLE_HEAT;
             location = loc;
             trajectory = traj;
             this.size = size;
@@ -46,8 +46,8 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
-            writer.Write((byte)6);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_HEAT);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(this.location.X));
             writer.Write(NetPacker.BigFloatToShort(this.location.Y));

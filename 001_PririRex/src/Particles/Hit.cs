@@ -17,7 +17,7 @@ namespace PririRex.Particles
     {
         public Hit(Vector2 loc, Vector2 traj, int owner, int flag)
         {
-            PType = 7;//Required.
+            PType = Particle.PARTICLE_HIT;//Required.
             //This is also where you need to add the particle to "ParticleManager.PacketParticle()" 
 
             //Required
@@ -48,8 +48,8 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             //Required
-            writer.Write((Byte)3); //Numbers of bytes in the packet!
-            writer.Write((Byte)PType);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(PType);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));

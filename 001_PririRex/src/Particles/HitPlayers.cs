@@ -13,7 +13,7 @@ namespace PririRex.Particles
         
         public HitPlayers(Vector2 loc, Vector2 traj, int owner, int flag)
         {
-            this.PType = 28;
+            this.PType = Particle.PARTICLE_HITPLAYERS;
             this.location = loc;
             this.trajectory = traj;
             this.Owner = owner;
@@ -40,8 +40,8 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
-            writer.Write((byte)28);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_HITPLAYERS);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(this.location.X));
             writer.Write(NetPacker.BigFloatToShort(this.location.Y));
@@ -51,7 +51,7 @@ namespace PririRex.Particles
             writer.Write(NetPacker.IntToSbyte(flag));
         }
 
-        public override void Update(float gameTime, PririRex.MapClasses.Map map, ParticleManager pMan, PririRex.CharClasses.Character[] c)
+        public override void Update(float gameTime, PririRex.MapClasses.Map map, ParticleManager pMan, Character[] c)
         {
             // Hit checks run before KillMe so the single update still registers the strike.
             HitManager.CheckHit(this, c, pMan);

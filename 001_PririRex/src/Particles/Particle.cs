@@ -127,8 +127,8 @@ namespace PririRex.Particles
         {
             // Every particle packet starts with 3, then the particle type; the base writes type 0
             // (PARTICLE_NONE) and no position.
-            writer.Write((byte)3);
-            writer.Write((byte)0);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(PARTICLE_NONE);
             writer.Write(this.Background);
 
         }
@@ -190,11 +190,11 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
+            writer.Write((byte)PacketType.Particle);
             // The second byte is the particle type read back on the receiving side and matches
             // PARTICLE_SMALL_LEAF (14); the reader then expects exactly the fields written after
             // it.
-            writer.Write((byte)14);
+            writer.Write(Particle.PARTICLE_SMALL_LEAF);
             writer.Write(this.Background);
             // Only the position goes over the wire; the receiver rolls its own trajectory, size
             // and spin, so a leaf looks different on each machine.
@@ -255,10 +255,10 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
+            writer.Write((byte)PacketType.Particle);
             // Matches PARTICLE_MUZZLEFLASH (8); the following fields must stay in the same order
             // as the PacketReader constructor reads them.
-            writer.Write((byte)8);
+            writer.Write(Particle.PARTICLE_MUZZLEFLASH);
             writer.Write(this.Background);
             writer.Write(NetPacker.BigFloatToShort(this.location.X));
             writer.Write(NetPacker.BigFloatToShort(this.location.Y));

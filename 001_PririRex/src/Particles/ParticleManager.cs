@@ -190,7 +190,7 @@ namespace PririRex.Particles
         public void MakeBullet(Vector2 loc, Vector2 traj, CharDir face, int owner)
         {
             if (recycleTotal[Particle.PARTICLE_BULLET] > 0)
-                getRecycledParticle(Particle.PARTICLE_BULLET, 512).Reset(loc, traj, owner);
+                getRecycledParticle(Particle.PARTICLE_BULLET, DEFAULT_POOL_MAX).Reset(loc, traj, owner);
             else
                 AddParticle(new Bullet(loc, traj, owner));
 
@@ -209,7 +209,7 @@ namespace PririRex.Particles
             {
                 Vector2 t = back * Rand.GetRandomFloat(20f, 100f) + Rand.GetRandomVector2(-40f, 40f, -60f, 10f);
                 if (recycleTotal[Particle.PARTICLE_SMOKE] > 0)
-                    getRecycledParticle(Particle.PARTICLE_SMOKE, 512).Reset(loc, t, 0.6f, 0.6f, 0.6f, 0.8f, Rand.GetRandomFloat(0.1f, 0.3f), Rand.GetRandomInt(0, 4));
+                    getRecycledParticle(Particle.PARTICLE_SMOKE, DEFAULT_POOL_MAX).Reset(loc, t, 0.6f, 0.6f, 0.6f, 0.8f, Rand.GetRandomFloat(0.1f, 0.3f), Rand.GetRandomInt(0, 4));
                 else
                     AddParticle(new Smoke(loc, t, 0.6f, 0.6f, 0.6f, 0.8f, Rand.GetRandomFloat(0.1f, 0.3f), Rand.GetRandomInt(0, 4)));
             }
@@ -217,7 +217,7 @@ namespace PririRex.Particles
             {
                 Vector2 t = back * Rand.GetRandomFloat(200f, 400f) + Rand.GetRandomVector2(-150f, 150f, -150f, 150f);
                 if (recycleTotal[Particle.PARTICLE_BLOOD] > 0)
-                    getRecycledParticle(Particle.PARTICLE_BLOOD, 512).Reset(loc, t, 1f, 0.8f, 0.5f, 1f, Rand.GetRandomFloat(0.05f, 0.15f), 0);
+                    getRecycledParticle(Particle.PARTICLE_BLOOD, DEFAULT_POOL_MAX).Reset(loc, t, 1f, 0.8f, 0.5f, 1f, Rand.GetRandomFloat(0.05f, 0.15f), 0);
                 else
                     AddParticle(new Blood(loc, t, 1f, 0.8f, 0.5f, 1f, Rand.GetRandomFloat(0.05f, 0.15f), 0));
             }
@@ -233,7 +233,7 @@ namespace PririRex.Particles
             {
                 Vector2 t = Rand.GetRandomVector2(-300f, 300f, -300f, 200f) * mag;
                 if (recycleTotal[Particle.PARTICLE_FIRE] > 0)
-                    getRecycledParticle(Particle.PARTICLE_FIRE, 512).Reset(loc, t, Rand.GetRandomFloat(0.5f, 1.5f) * mag, Rand.GetRandomInt(0, 4));
+                    getRecycledParticle(Particle.PARTICLE_FIRE, DEFAULT_POOL_MAX).Reset(loc, t, Rand.GetRandomFloat(0.5f, 1.5f) * mag, Rand.GetRandomInt(0, 4));
                 else
                     AddParticle(new Fire(loc, t, Rand.GetRandomFloat(0.5f, 1.5f) * mag, Rand.GetRandomInt(0, 4)));
             }
@@ -241,7 +241,7 @@ namespace PririRex.Particles
             {
                 Vector2 t = Rand.GetRandomVector2(-150f, 150f, -250f, 50f) * mag;
                 if (recycleTotal[Particle.PARTICLE_SMOKE] > 0)
-                    getRecycledParticle(Particle.PARTICLE_SMOKE, 512).Reset(loc, t, 0.4f, 0.4f, 0.4f, 1f, Rand.GetRandomFloat(0.5f, 1f) * mag, Rand.GetRandomInt(0, 4));
+                    getRecycledParticle(Particle.PARTICLE_SMOKE, DEFAULT_POOL_MAX).Reset(loc, t, 0.4f, 0.4f, 0.4f, 1f, Rand.GetRandomFloat(0.5f, 1f) * mag, Rand.GetRandomInt(0, 4));
                 else
                     AddParticle(new Smoke(loc, t, 0.4f, 0.4f, 0.4f, 1f, Rand.GetRandomFloat(0.5f, 1f) * mag, Rand.GetRandomInt(0, 4)));
             }
@@ -249,7 +249,7 @@ namespace PririRex.Particles
             {
                 Vector2 t = Rand.GetRandomVector2(-100f, 100f, -300f, -100f);
                 if (recycleTotal[Particle.PARTICLE_HEAT] > 0)
-                    getRecycledParticle(Particle.PARTICLE_HEAT, 512).Reset(loc, t, Rand.GetRandomFloat(1f, 2f) * mag);
+                    getRecycledParticle(Particle.PARTICLE_HEAT, DEFAULT_POOL_MAX).Reset(loc, t, Rand.GetRandomFloat(1f, 2f) * mag);
                 else
                     AddParticle(new Heat(loc, t, Rand.GetRandomFloat(1f, 2f) * mag));
             }
@@ -267,8 +267,8 @@ namespace PririRex.Particles
         {
             if (recycleTotal[Particle.PARTICLE_SHOCKWAVE] > 1)
             {
-                getRecycledParticle(Particle.PARTICLE_SHOCKWAVE, 512).Reset(loc, true, size);
-                getRecycledParticle(Particle.PARTICLE_SHOCKWAVE, 512).Reset(loc, false, size);
+                getRecycledParticle(Particle.PARTICLE_SHOCKWAVE, DEFAULT_POOL_MAX).Reset(loc, true, size);
+                getRecycledParticle(Particle.PARTICLE_SHOCKWAVE, DEFAULT_POOL_MAX).Reset(loc, false, size);
             }
             else
             {
@@ -286,7 +286,7 @@ namespace PririRex.Particles
             Particle bomb;
             if (recycleTotal[Particle.PARTICLE_BOMB] > 0)
             {
-                bomb = getRecycledParticle(Particle.PARTICLE_BOMB, 512);
+                bomb = getRecycledParticle(Particle.PARTICLE_BOMB, DEFAULT_POOL_MAX);
                 bomb.Reset(loc, Vector2.Zero, owner);
             }
             else
@@ -352,7 +352,7 @@ namespace PririRex.Particles
             for (int i = 0; i < count; i++)
             {
                 if (recycleTotal[Particle.PARTICLE_MULTI_MOTE] > 0)
-                    getRecycledParticle(Particle.PARTICLE_MULTI_MOTE, 512).Reset(loc, r, g, b, a, maxSize, frame, minTraj, maxTraj, gravity);
+                    getRecycledParticle(Particle.PARTICLE_MULTI_MOTE, DEFAULT_POOL_MAX).Reset(loc, r, g, b, a, maxSize, frame, minTraj, maxTraj, gravity);
                 else
                     AddParticle(new MultiMote(loc, r, g, b, a, maxSize, frame, minTraj, maxTraj, gravity));
             }
@@ -377,7 +377,7 @@ namespace PririRex.Particles
             for (int i = 0; i < count; i++)
             {
                 if (recycleTotal[Particle.PARTICLE_STAR] > 0)
-                    getRecycledParticle(Particle.PARTICLE_STAR, 512).Reset(loc, r, g, b, a, maxSize, frame, minTraj, maxTraj, gravity);
+                    getRecycledParticle(Particle.PARTICLE_STAR, DEFAULT_POOL_MAX).Reset(loc, r, g, b, a, maxSize, frame, minTraj, maxTraj, gravity);
                 else
                     AddParticle(new Star(loc, r, g, b, a, maxSize, frame, minTraj, maxTraj, gravity));
             }
@@ -406,7 +406,7 @@ namespace PririRex.Particles
                 max = new Vector2(10f, 10f);
             }
             if (recycleTotal[Particle.PARTICLE_SPARKLE_MOTE] > 0)
-                getRecycledParticle(Particle.PARTICLE_SPARKLE_MOTE, 512).Reset(at, r, g, b, 0.8f, 0.4f, 0.8f, min, max, false);
+                getRecycledParticle(Particle.PARTICLE_SPARKLE_MOTE, DEFAULT_POOL_MAX).Reset(at, r, g, b, 0.8f, 0.4f, 0.8f, min, max, false);
             else
                 AddParticle(new SparkleMote(at, r, g, b, 0.8f, 0.4f, 0.8f, min, max, false));
         }

@@ -39,8 +39,8 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
-            writer.Write((byte)Particle.PARTICLE_ROCKET);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_ROCKET);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));

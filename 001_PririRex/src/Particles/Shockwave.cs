@@ -10,7 +10,7 @@ namespace PririRex.Particles
     public Shockwave(Vector2 loc, bool refract, float size)
     {
       location = loc;
-      PType = 10;
+      PType = Particle.PARTICLE_SHOCKWAVE;
       this.size = size;
       owner = -1;
       this.Exists = true;
@@ -38,8 +38,8 @@ namespace PririRex.Particles
 
     public override void NetWrite(PacketWriter writer)
     {
-      writer.Write((byte)3);
-      writer.Write((byte)10);
+      writer.Write((byte)PacketType.Particle);
+      writer.Write(Particle.PARTICLE_SHOCKWAVE);
       writer.Write(Background);
       writer.Write(NetPacker.BigFloatToShort(location.X));
       writer.Write(NetPacker.BigFloatToShort(location.Y));

@@ -11,7 +11,7 @@ namespace PririRex.Particles
     {
         public Smoke(Vector2 location, Vector2 trajectory, float r, float g, float b, float a, float size, int icon)
         {
-            this.PType = 11;
+            this.PType = Particle.PARTICLE_SMOKE;
             this.location = location;
             this.trajectory = trajectory;
             this.r = r;
@@ -51,8 +51,8 @@ namespace PririRex.Particles
         {
             // Header is 3 then 11, which matches PType; the reading side must expect the same
             // order.
-            writer.Write((byte)3);
-            writer.Write((byte)11);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_SMOKE);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(this.location.X));
             writer.Write(NetPacker.BigFloatToShort(this.location.Y));
@@ -90,19 +90,19 @@ namespace PririRex.Particles
         {
             // flag picks a 64-pixel column in the top row of the sheet; icon 2 starts at x = 128.
             Rectangle source = new Rectangle(flag * 64, 0, 64, 64);
-            float fl;
+            float fade;
 
             // fade in/out
             if (frame > .9f)
-                fl = (1 - frame) * 10;
+                fade = (1 - frame) * 10;
             else
-                fl = frame / .9f;
+                fade = frame / .9f;
 
             // Colour scales with frame and scale grows by 1 - frame, so the puff darkens and
             // swells as frame falls; origin 32,32 centres the 64-pixel cell.
             sprite.Draw(spritesTex, GameLoction,
                 source,
-                new Color(new Vector4(frame * r, frame * g, frame * b, a * fl)),
+                new Color(new Vector4(frame * r, frame * g, frame * b, a * fade)),
                 rotation,
                 new Vector2(32, 32),
                 size + (1 - frame),

@@ -68,7 +68,7 @@ namespace PririRex.Particles
             }
 
             // Every flake uses the same sprite, at column 4 and row 2 of the 64px grid.
-            sprite.Draw(spritesTex, GameLoction, new Rectangle(4 * 64, 2 * 64, 64, 64), Color.White, rotation + frame * rotationAdd, new Vector2(32, 32), size, 0, 1);
+            sprite.Draw(spritesTex, GameLoction, new Rectangle(4 * 64, 2 * 64, 64, 64), Color.White, rotation + frame * rotationAdd, new Vector2(32, 32), size, SpriteEffects.None, 1);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace PririRex.Particles
         //Random size and timer but you set transparancy
         public SparkleMote(Vector2 loc, float r, float g, float b, float a, float MaxSize, float Frame, Vector2 MinTraj, Vector2 MaxTraj, bool gravity)
         {
-            PType = 29; //Required.
+            PType = Particle.PARTICLE_SPARKLE_MOTE; //Required.
 
             maxSize = MaxSize;
             TFrame = Frame;
@@ -103,8 +103,8 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             //Required
-            writer.Write((Byte)3); //Numbers of bytes in the packet!
-            writer.Write((Byte)PType);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(PType);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));
@@ -151,9 +151,7 @@ namespace PririRex.Particles
         public override void Update(float gameTime, Map map, ParticleManager pMan, Character[] c)
         {
 
-            float FrameTime = Game1.FrameTime;
-
-            if (Gravity) trajectory.Y += FrameTime * Game1.Gravity;
+            if (Gravity) trajectory.Y += Game1.FrameTime * Game1.Gravity;
 
             base.Update(gameTime, map, pMan, c);
         }

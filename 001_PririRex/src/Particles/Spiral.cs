@@ -15,7 +15,7 @@ namespace PririRex.Particles
     public Spiral(Vector2 loc, Vector2 traj, float r, float g, float b, float a,
       float size, int icon)
     {
-      PType = 20;
+      PType = Particle.PARTICLE_SPIRAL;
       location = loc;
       trajectory = traj;
       this.size = size;
@@ -67,8 +67,8 @@ namespace PririRex.Particles
     {
       // The header bytes are 3 and then 20, which matches PType. Each colour channel is packed
       // into one byte and each coordinate into a short, so the receiver gets rounded values.
-      writer.Write((byte)3);
-      writer.Write((byte)20);
+      writer.Write((byte)PacketType.Particle);
+      writer.Write(Particle.PARTICLE_SPIRAL);
       writer.Write(Background);
       writer.Write(NetPacker.BigFloatToShort(location.X));
       writer.Write(NetPacker.BigFloatToShort(location.Y));

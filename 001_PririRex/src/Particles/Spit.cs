@@ -17,7 +17,7 @@ namespace PririRex.Particles
         public int Type;
         public Spit(Vector2 loc, Vector2 traj, int owner, int type)
         {
-            PType = 12; //Required.
+            PType = Particle.PARTICLE_SPIT; //Required.
 
             //Required
             location = loc;
@@ -68,8 +68,8 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             //Required
-            writer.Write((Byte)3); //Numbers of bytes in the packet!
-            writer.Write((Byte)PType);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(PType);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));
@@ -84,9 +84,8 @@ namespace PririRex.Particles
         {
             // flag picks a 64 pixel column in the sheet. With flag 1 to 3 the source is x 64, 128
             // or 192.
-            Rectangle rect = new Rectangle(flag * 64, 0, 64, 64);
             // frame is added to rotation, so the shot turns slightly as frame counts down.
-            sprite.Draw(spritesTex, GameLoction, rect, new Color(new Vector4(r, g, b, 1)), rotation + frame, new Vector2(32, 32), new Vector2(0.5f,0.5f), SpriteEffects.None, 1);
+            sprite.Draw(spritesTex, GameLoction, new Rectangle(flag * 64, 0, 64, 64), new Color(new Vector4(r, g, b, 1)), rotation + frame, new Vector2(32, 32), new Vector2(0.5f,0.5f), SpriteEffects.None, 1);
         }
 
         public override void Update(float gameTime, Map map, ParticleManager pMan, Character[] c)

@@ -24,7 +24,7 @@ namespace PririRex.Particles
         {
             // Type code 22 must match the second byte written in NetWrite so the receiver builds a
             // Star.
-            PType = 22;
+            PType = Particle.PARTICLE_STAR;
             maxSize = MaxSize;
             TFrame = Frame;
             maxTraj = MaxTraj;
@@ -77,8 +77,8 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             // Header: 3 marks a particle packet, 22 the Star type, then the Background flag.
-            writer.Write((byte)3);
-            writer.Write((byte)22);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_STAR);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));
@@ -114,9 +114,8 @@ namespace PririRex.Particles
         }
         public override void Update(float gameTime, Map map, ParticleManager pMan, Character[] c)
         {
-            float time = Game1.FrameTime;
             // Gravity accumulates each frame before the base update moves the particle.
-            if (Gravity) trajectory.Y += time * Game1.Gravity;
+            if (Gravity) trajectory.Y += Game1.FrameTime * Game1.Gravity;
             base.Update(gameTime, map, pMan, c);
         }
         /// <summary>

@@ -18,7 +18,7 @@ namespace PririRex.Particles
 
         public ThornShot(Vector2 loc, Vector2 traj, int owner)
         {
-            PType = 24; //Required.
+            PType = Particle.PARTICLE_THORN_SHOT; //Required.
 
             //Required
             location = loc;
@@ -57,8 +57,8 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             //Required
-            writer.Write((Byte)3); //Numbers of bytes in the packet!
-            writer.Write((Byte)PType);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(PType);
             writer.Write(Background);
 
             writer.Write(NetPacker.BigFloatToShort(location.X));
@@ -70,8 +70,7 @@ namespace PririRex.Particles
 
         public override void Draw(SpriteBatch sprite, Texture2D spritesTex)
         {
-            Rectangle rect = new Rectangle(448, 128, 64, 64);
-            sprite.Draw(spritesTex, GameLoction, rect, Color.White, rotation, new Vector2(32, 32), Scale, SpriteEffects.None, 1);
+            sprite.Draw(spritesTex, GameLoction, new Rectangle(448, 128, 64, 64), Color.White, rotation, new Vector2(32, 32), Scale, SpriteEffects.None, 1);
         }
 
         public override void Update(float gameTime, Map map, ParticleManager pMan, Character[] c)

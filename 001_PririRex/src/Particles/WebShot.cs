@@ -15,7 +15,7 @@ namespace PririRex.Particles
         /// </summary>
         public WebShot(Vector2 loc, Vector2 traj, int owner)
         {
-            PType = 27;
+            PType = Particle.PARTICLE_WEBSHOT;
             location = loc;
             trajectory = traj;
             this.owner = owner;
@@ -52,9 +52,9 @@ namespace PririRex.Particles
         public override void NetWrite(PacketWriter writer)
         {
             //1 byte/bool
-            writer.Write((byte)3);
+            writer.Write((byte)PacketType.Particle);
             //1 byte/bool
-            writer.Write((byte)27);
+            writer.Write(Particle.PARTICLE_WEBSHOT);
             //1 byte/bool
             //also 1 byte
             writer.Write(Background);
@@ -92,8 +92,8 @@ namespace PririRex.Particles
 
             // Every tick leaves a Webs particle behind, reusing a pooled type 26 when one is free
             // to avoid allocating each frame.
-            if (pMan.recycleTotal[26] > 0)
-                pMan.getRecycledParticle(26, 512).Reset(location, Vector2.Zero, 1f, 1f, 1f, 0.6f, 0.4f, 0);
+            if (pMan.recycleTotal[Particle.PARTICLE_WEBS] > 0)
+                pMan.getRecycledParticle(Particle.PARTICLE_WEBS, 512).Reset(location, Vector2.Zero, 1f, 1f, 1f, 0.6f, 0.4f, 0);
             else
                 pMan.AddParticle(new Webs(location, Vector2.Zero, 1f, 1f, 1f, 0.6f, 0.4f, 0));
 

@@ -39,8 +39,8 @@ namespace PririRex.Particles
 
         public override void NetWrite(PacketWriter writer)
         {
-            writer.Write((byte)3);
-            writer.Write((byte)Particle.PARTICLE_WEBS);
+            writer.Write((byte)PacketType.Particle);
+            writer.Write(Particle.PARTICLE_WEBS);
             writer.Write(Background);
             writer.Write(NetPacker.BigFloatToShort(location.X));
             writer.Write(NetPacker.BigFloatToShort(location.Y));
