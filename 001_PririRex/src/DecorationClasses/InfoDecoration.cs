@@ -28,11 +28,11 @@ namespace PririRex.DecorationClasses
                 // Index 0 is drawn first as the backing panel, with the chosen texture on top in
                 // the same colour.
                 Sprite.Draw(TheDecorations[0], Location - Game1.Scroll, new Rectangle(0, 0, (int)ImageSize.X,
-                       (int)ImageSize.Y), new Color(Colour), Rotation, Anchor, Size, 0, 1);
+                       (int)ImageSize.Y), new Color(Colour), Rotation, Anchor, Size, SpriteEffects.None, 1);
 
             
             Sprite.Draw(TheDecorations[TextureIndex], Location - Game1.Scroll, new Rectangle(0, 0, (int)ImageSize.X,
-                   (int)ImageSize.Y), new Color(Colour), Rotation, Anchor, Size, 0, 1);
+                   (int)ImageSize.Y), new Color(Colour), Rotation, Anchor, Size, SpriteEffects.None, 1);
 
             Sprite.End();
         }

@@ -176,9 +176,8 @@ namespace PririRex.ItemClasses
 
         private bool IsFlipped()
         {
-            int rand = Rand.GetRandomInt(0, 2);
             // The range 0 to 2 gives two outcomes, 0 or 1, so roughly half the bones are flipped.
-            if (rand == 1) return false;
+            if (Rand.GetRandomInt(0, 2) == 1) return false;
             else return true;
         }
 

@@ -53,11 +53,11 @@ namespace PririRex.ItemClasses
       
       // A CloseEnough of 1 checks the first inventory and 2 checks the second. Any other value
       // checks neither, so nothing unlocks.
-      if(CloseEnough - 1 == 0)
+      if(CloseEnough == 1)
       {
         hasKey = Game1.iManager.InventoryContains("Key");
       }
-      if(CloseEnough - 1 == 1)
+      if(CloseEnough == 2)
       {
         secondHasKey = Game1.iManager.Inventory2Contains("Key");
       }
@@ -100,11 +100,11 @@ namespace PririRex.ItemClasses
       }      
     }
     
-    public override void ScriptActivate(int Anumber)
+    public override void ScriptActivate(int Parameter)
     {
       // Scripts open the door without a key and without score, either by matching Flag or with any
       // number of 100 or more.
-      if(Anumber == Flag || Anumber >= 100)
+      if(Parameter == Flag || Parameter >= 100)
       {
         Activated = true;
         Sound.PlayCue("UnlockDoor");

@@ -18,7 +18,7 @@ namespace PririRex.ItemClasses
         int GasToDrop = 1;
         bool StopAirFlow = false;
 
-        public FanFlower(PririRex.MapClasses.Map map, Vector2 Loc, bool flipit)
+        public FanFlower(Map map, Vector2 Loc, bool flipit)
             : base(map, Loc)
         {
 
@@ -83,7 +83,7 @@ namespace PririRex.ItemClasses
             }
         }//public override void AnimationEvent(int EventNum)
 
-        protected override void UpdateExtras(PririRex.Particles.ParticleManager pMan)
+        protected override void UpdateExtras(ParticleManager pMan)
         {
             if (AnimFrame == 1)
                 pMan.AddStarTrail(3, MapLocation + new Vector2(0, -64));
@@ -151,7 +151,7 @@ namespace PririRex.ItemClasses
                     }
                 }
             }
-        }//protected override void UpdateExtras(PririRex.Particles.ParticleManager pMan)
+        }//protected override void UpdateExtras(ParticleManager pMan)
 
     }//class FanFlower : Item
 }//namespace PririRex.ItemClasses

@@ -13,7 +13,7 @@ namespace PririRex.ItemClasses
         bool Explode = false;
         int Chase = 0;
 
-        public Floater(PririRex.MapClasses.Map map, Vector2 Loc) : base(map, Loc)
+        public Floater(Map map, Vector2 Loc) : base(map, Loc)
         {
             Name = "Floater";
             AutoPickUp = false;
@@ -60,7 +60,7 @@ namespace PririRex.ItemClasses
 
         }
 
-        protected override void UpdateExtras(PririRex.Particles.ParticleManager pMan)
+        protected override void UpdateExtras(ParticleManager pMan)
         {
             base.UpdateExtras(pMan);
             setTrajectory();

@@ -67,7 +67,7 @@ namespace PririRex.ItemClasses
         {
         }
 
-        protected override void UpdateExtras(PririRex.Particles.ParticleManager pMan)
+        protected override void UpdateExtras(ParticleManager pMan)
         {
             base.UpdateExtras(pMan);
 

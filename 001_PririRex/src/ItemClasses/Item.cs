@@ -20,8 +20,8 @@ namespace PririRex.ItemClasses
     {
         public const byte ITEM_NONE = 0;
         /// <summary>
-        /// The TYPE_ values double as particle slot indexes passed to recycleTotal and
-        /// getRecycledParticle, and DrawParticles also switches on 0 to 18 directly.
+        /// The TYPE_ values are emitter types: a part index of 1000 + TYPE_x makes DrawParticles
+        /// emit that particle.
         /// </summary>
         public const int TYPE_SMOKE = 0, TYPE_FIRE = 1, TYPE_HEAT = 2, TYPE_FOG = 3, TYPE_HIT = 4, TYPE_BOMB = 5, TYPE_BIG_HIT = 6;
         public const int TYPE_PISTOL_ACROSS_LEFT = 7, TYPE_PISTOL_ACROSS_RIGHT = 8, TYPE_PISTOL_UP = 9, TYPE_PISTOL_DOWN = 10;
@@ -163,8 +163,7 @@ namespace PririRex.ItemClasses
         {
             if (OnMap || InInventory)
             {
-                Rectangle Dest;
-                Dest = new Rectangle();
+                Rectangle Dest = new Rectangle();
                 // AnimFrame must be a valid index into the current animation, which Update keeps
                 // within range by wrapping or holding.
                 ItemFrame Frame = TheCurrentAnimation.ItemFrames[AnimFrame];
@@ -196,8 +195,7 @@ namespace PririRex.ItemClasses
                         if (InInventory) pos = ap.Location * InventoryScale + InventoryLocation;
                         Vector2 scale = ap.Scaling * Scale;
                         if (InInventory) scale = ap.Scaling * InventoryScale;
-                        Texture2D tex = null;
-                        tex = ItemSheet[TheCurrentAnimation.ItemSheetIndex];
+                        Texture2D tex = ItemSheet[TheCurrentAnimation.ItemSheetIndex];
                         if (FlipAll)
                         {
                             rot = -rot;
@@ -212,7 +210,7 @@ namespace PririRex.ItemClasses
                         if (FlipAll && ap.Flip == 0 || !FlipAll && ap.Flip == 1) flip = true;
                         if (tex != null)
                         {
-                            spriteBatch.Draw(tex, pos, new Rectangle?(Dest), col, rot, new Vector2(Dest.Width / 2f, Dest.Height / 2f), scale, flip ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 1f);
+                            spriteBatch.Draw(tex, pos, Dest, col, rot, new Vector2(Dest.Width / 2f, Dest.Height / 2f), scale, flip ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 1f);
                         }
                     }
                 }
@@ -303,12 +301,12 @@ namespace PririRex.ItemClasses
                     // frame array needs a slot past the last used frame, or an inactive end
                     // marker.
                     if (!TheCurrentAnimation.ItemFrames[AnimFrame].Active) AnimFrame = 0;
-                    if (!(AnimFrame < TheCurrentAnimation.ItemFrames.Length)) AnimFrame = 0;
+                    if (AnimFrame >= TheCurrentAnimation.ItemFrames.Length) AnimFrame = 0;
                 }
                 else
                 {
                     if (!TheCurrentAnimation.ItemFrames[AnimFrame].Active) AnimFrame--;
-                    if (!(AnimFrame < TheCurrentAnimation.ItemFrames.Length)) AnimFrame--;
+                    if (AnimFrame >= TheCurrentAnimation.ItemFrames.Length) AnimFrame--;
 
                 }
             }
@@ -332,12 +330,12 @@ namespace PririRex.ItemClasses
                             {
                                 if (Trajectory.X > 0f)
                                 {
-                                    Trajectory.X -= PririRex.Game1.Friction * time;
+                                    Trajectory.X -= Game1.Friction * time;
                                     if (Trajectory.X < 0f) Trajectory.X = 0f;
                                 }
                                 if (Trajectory.X < 0f)
                                 {
-                                    Trajectory.X += PririRex.Game1.Friction * time;
+                                    Trajectory.X += Game1.Friction * time;
                                     if (Trajectory.X > 0f) Trajectory.X = 0f;
                                 }
                             }
@@ -380,16 +378,15 @@ namespace PririRex.ItemClasses
                                 int sec2 = map.GetLedgeSec(i, MapLocation.X);
                                 if (sec2 > -1 && sec1 > -1)
                                 {
-                                    float LedgeY1;
-                                    float LedgeY2 = map.GetLedgeYLoc(i, sec1, pLoc.X);
-                                    LedgeY1 = map.GetLedgeYLoc(i, sec2, MapLocation.X);
+                                    float LedgeY1 = map.GetLedgeYLoc(i, sec1, pLoc.X);
+                                    float LedgeY2 = map.GetLedgeYLoc(i, sec2, MapLocation.X);
                                     // Lands when the item crosses the ledge line from above during
                                     // this tick.
-                                    if (pLoc.Y <= LedgeY2 && MapLocation.Y >= LedgeY1)//move from above            
+                                    if (pLoc.Y <= LedgeY1 && MapLocation.Y >= LedgeY2)//move from above            
                                     {
                                         if (Trajectory.Y > 0f)
                                         {
-                                            MapLocation.Y = LedgeY1;
+                                            MapLocation.Y = LedgeY2;
                                             // Only fast landings, above 100 units per second
                                             // downward, bounce. Slower ones settle, so bouncing
                                             // dies away.
@@ -408,9 +405,9 @@ namespace PririRex.ItemClasses
                                     {
                                         // Ledges with flags 1 catch any item at or below their
                                         // line, even one that did not cross from above.
-                                        if (map.Ledges[i].flags == 1 && MapLocation.Y >= LedgeY1)
+                                        if (map.Ledges[i].flags == 1 && MapLocation.Y >= LedgeY2)
                                         {
-                                            MapLocation.Y = LedgeY1;
+                                            MapLocation.Y = LedgeY2;
                                             ledgeAttach = i;
                                             State = ItemState.Grounded;
                                         }
@@ -506,7 +503,7 @@ namespace PririRex.ItemClasses
             for (int i = 0; i < Frame.Parts.Length; i++)
             {
                 ItemPart AnimPart = Frame.Parts[i];
-                if (!(AnimPart.Index < 1000))
+                if (AnimPart.Index >= 1000)
                 {
                     // Each part is flipped on its own.
                     flip = FlipAll && AnimPart.Flip == 0 || !FlipAll && AnimPart.Flip == 1;
@@ -525,104 +522,104 @@ namespace PririRex.ItemClasses
         {
             switch (type)
             {
-                case 0:
+                case TYPE_SMOKE:
                     // Recycled particles are reused when the pool for that slot has any; otherwise
                     // a new one is allocated.
-                    if (pMan.recycleTotal[TYPE_ROCKET_LEFT] > 0) {
-                        pMan.getRecycledParticle(TYPE_ROCKET_LEFT, 512).Reset(loc, Rand.GetRandomVector2(-50f, 50f, -150f, -100f), 1f, 0.8f, 0.6f, 1f, Rand.GetRandomFloat(0.25f, 0.5f), Rand.GetRandomInt(0, 4));
+                    if (pMan.recycleTotal[Particle.PARTICLE_SMOKE] > 0) {
+                        pMan.getRecycledParticle(Particle.PARTICLE_SMOKE, 512).Reset(loc, Rand.GetRandomVector2(-50f, 50f, -150f, -100f), 1f, 0.8f, 0.6f, 1f, Rand.GetRandomFloat(0.25f, 0.5f), Rand.GetRandomInt(0, 4));
                     } else {
                         pMan.AddParticle(new Smoke(loc, Rand.GetRandomVector2(-50f, 50f, -150f, -100f), 1f, 0.8f, 0.6f, 1f, Rand.GetRandomFloat(0.25f, 0.5f), Rand.GetRandomInt(0, 4)), true);
                     } 
                     break;
-                case 1:
-                    if (pMan.recycleTotal[4] > 0) {
-                        pMan.getRecycledParticle(4, 512).Reset(loc, Rand.GetRandomVector2(-30f, 30f, -125f, -100f), Rand.GetRandomFloat(0.25f, 0.75f), Rand.GetRandomInt(0, 4));
+                case TYPE_FIRE:
+                    if (pMan.recycleTotal[Particle.PARTICLE_FIRE] > 0) {
+                        pMan.getRecycledParticle(Particle.PARTICLE_FIRE, 512).Reset(loc, Rand.GetRandomVector2(-30f, 30f, -125f, -100f), Rand.GetRandomFloat(0.25f, 0.75f), Rand.GetRandomInt(0, 4));
                     } else {
                         pMan.AddParticle(new Fire(loc, Rand.GetRandomVector2(-30f, 30f, -125f, -100f), Rand.GetRandomFloat(0.25f, 0.75f), Rand.GetRandomInt(0, 4)), true);
                     }
                     break;
-                case 2:
-                    if (pMan.recycleTotal[6] > 0) {
-                        pMan.getRecycledParticle(6, 512).Reset(loc, Rand.GetRandomVector2(-50f, 50f, -200f, -150f), Rand.GetRandomFloat(1f, 2f));
+                case TYPE_HEAT:
+                    if (pMan.recycleTotal[Particle.PARTICLE_HEAT] > 0) {
+                        pMan.getRecycledParticle(Particle.PARTICLE_HEAT, 512).Reset(loc, Rand.GetRandomVector2(-50f, 50f, -200f, -150f), Rand.GetRandomFloat(1f, 2f));
                     } else {
                         pMan.AddParticle(new Heat(loc, Rand.GetRandomVector2(-50f, 50f, -200f, -150f), Rand.GetRandomFloat(1f, 2f)));
                     }
                     break;
-                case 3:
-                    if (pMan.recycleTotal[5] > 0) {
-                        pMan.getRecycledParticle(5, 320).Reset(loc);
+                case TYPE_FOG:
+                    if (pMan.recycleTotal[Particle.PARTICLE_FOG] > 0) {
+                        pMan.getRecycledParticle(Particle.PARTICLE_FOG, 320).Reset(loc);
                     } else {
                         pMan.AddParticle(new Fog(loc));
                     }
                     break;
-                case 4:
-                    if (pMan.recycleTotal[7] > 0) {
-                        pMan.getRecycledParticle(7, 512).Reset(loc, this.Trajectory, -(this.MyItemRef+1) , TYPE_PISTOL_DOWN);
+                case TYPE_HIT:
+                    if (pMan.recycleTotal[Particle.PARTICLE_HIT] > 0) {
+                        pMan.getRecycledParticle(Particle.PARTICLE_HIT, 512).Reset(loc, this.Trajectory, -(this.MyItemRef+1) , 10);
                     } else {
-                        pMan.AddParticle(new Hit(loc, this.Trajectory, -(this.MyItemRef + 1), TYPE_PISTOL_DOWN));
+                        pMan.AddParticle(new Hit(loc, this.Trajectory, -(this.MyItemRef + 1), 10));
                     }
                     break;
-                case 5:
-                    if (pMan.recycleTotal[TYPE_HITPLAYERS] > 0) {
-                        pMan.getRecycledParticle(TYPE_HITPLAYERS, 512).Reset(loc, new Vector2 (0f, 0f), -(this.MyItemRef + 1));
+                case TYPE_BOMB:
+                    if (pMan.recycleTotal[Particle.PARTICLE_BOMB] > 0) {
+                        pMan.getRecycledParticle(Particle.PARTICLE_BOMB, 512).Reset(loc, new Vector2 (0f, 0f), -(this.MyItemRef + 1));
                     } else {
                         pMan.AddParticle(new Bomb(loc, new Vector2(0f, 0f), -(this.MyItemRef + 1)));
                     }
                     break;
-                case 6:
-                    if (pMan.recycleTotal[7] > 0) {
-                        pMan.getRecycledParticle(7, 512).Reset(loc, this.Trajectory, -(this.MyItemRef + 1), 22);
+                case TYPE_BIG_HIT:
+                    if (pMan.recycleTotal[Particle.PARTICLE_HIT] > 0) {
+                        pMan.getRecycledParticle(Particle.PARTICLE_HIT, 512).Reset(loc, this.Trajectory, -(this.MyItemRef + 1), 22);
                     } else {
                         pMan.AddParticle(new Hit(loc, this.Trajectory, -(this.MyItemRef + 1), 22));
                     }
                     break;
-                case 7:
+                case TYPE_PISTOL_ACROSS_LEFT:
                     pMan.MakeBullet(loc, new Vector2(-2000f, 0f), CharDir.Left, -(this.MyItemRef + 1));
                     Sound.PlayCue("revol");
                     break;
-                case 8:
+                case TYPE_PISTOL_ACROSS_RIGHT:
                     pMan.MakeBullet(loc, new Vector2(2000f, 0f), CharDir.Right, -(this.MyItemRef + 1));
                     Sound.PlayCue("revol");
                     break;
-                case 9:
+                case TYPE_PISTOL_UP:
                     pMan.MakeBullet(loc, new Vector2(0f, -2000f), CharDir.Left, -(this.MyItemRef + 1));
                     Sound.PlayCue("revol");
                     break;
-                case 10:
+                case TYPE_PISTOL_DOWN:
                     pMan.MakeBullet(loc, new Vector2(0f, 2000f), CharDir.Left, -(this.MyItemRef + 1));
                     Sound.PlayCue("revol");
                     break;
-                case 11:
+                case TYPE_ROCKET_LEFT:
                     pMan.AddParticle(new Rocket(loc, new Vector2(-1000f, 0f), -(this.MyItemRef + 1)));
                     Sound.PlayCue("Rocket");
                     break;
-                case 12:
+                case TYPE_ROCKET_RIGHT:
                     pMan.AddParticle(new Rocket(loc, new Vector2(1000f, 0f), -(this.MyItemRef + 1)));
                     Sound.PlayCue("Rocket");
                     break;
-                case 13:
+                case TYPE_ROCKET_UP:
                     pMan.AddParticle(new Rocket(loc, new Vector2(0f, -1000f), -(this.MyItemRef + 1)));
                     Sound.PlayCue("Rocket");
                     break;
-                case 14:
+                case TYPE_ROCKET_DOWN:
                     pMan.AddParticle(new Rocket(loc, new Vector2(0f, 1000f), -(this.MyItemRef + 1)));
                     Sound.PlayCue("Rocket");
                     break;
-                case 15:
+                case TYPE_ROCKET_L_R:
                     if (!this.FlipAll) pMan.AddParticle(new Rocket(loc, new Vector2(-1000f, 0f), -(this.MyItemRef + 1)));
                     else pMan.AddParticle(new Rocket(loc, new Vector2(1000f, 0f), -(this.MyItemRef + 1)));
                     Sound.PlayCue("Rocket");
                     break;
-                case 16:
+                case TYPE_PISTOL_L_R:
                     if (!this.FlipAll) pMan.MakeBullet(loc, new Vector2(-2000f, 0f), CharDir.Right, -(this.MyItemRef + 1));
                     else pMan.MakeBullet(loc, new Vector2(2000f, 0f), CharDir.Right, -(this.MyItemRef + 1));
                     Sound.PlayCue("revol");
                     break;
-                case 17:
+                case TYPE_THORNSHOT_L_R:
                     if (!this.FlipAll) {
-                        if (pMan.recycleTotal[24] > 0)
+                        if (pMan.recycleTotal[Particle.PARTICLE_THORN_SHOT] > 0)
                         {
-                            pMan.getRecycledParticle(24, 512).Reset(loc, new Vector2(-800f, 0f), -(this.MyItemRef + 1));
+                            pMan.getRecycledParticle(Particle.PARTICLE_THORN_SHOT, 512).Reset(loc, new Vector2(-800f, 0f), -(this.MyItemRef + 1));
                         }
                         else
                         {
@@ -630,21 +627,21 @@ namespace PririRex.ItemClasses
                         }
                     }
                     else {
-                        if (pMan.recycleTotal[24] > 0) {
-                            pMan.getRecycledParticle(24, 512).Reset(loc, new Vector2(800f, 0f), -(this.MyItemRef + 1));
+                        if (pMan.recycleTotal[Particle.PARTICLE_THORN_SHOT] > 0) {
+                            pMan.getRecycledParticle(Particle.PARTICLE_THORN_SHOT, 512).Reset(loc, new Vector2(800f, 0f), -(this.MyItemRef + 1));
                         } else {
                             pMan.AddParticle(new ThornShot(loc, new Vector2(800f, 0f), -(this.MyItemRef + 1)));
                         }
                     }
                     Sound.PlayCue("FlowerShoot");
                     break;
-                case 18:
-                    if (pMan.recycleTotal[28] > 0)
+                case TYPE_HITPLAYERS:
+                    if (pMan.recycleTotal[Particle.PARTICLE_HITPLAYERS] > 0)
                     {
-                        pMan.getRecycledParticle(28, 512).Reset(loc, this.Trajectory, -(this.MyItemRef + 1), TYPE_PISTOL_DOWN);
+                        pMan.getRecycledParticle(Particle.PARTICLE_HITPLAYERS, 512).Reset(loc, this.Trajectory, -(this.MyItemRef + 1), 10);
                     }
                     else {
-                        pMan.AddParticle(new HitPlayers(loc, this.Trajectory, -(this.MyItemRef + 1), TYPE_PISTOL_DOWN));
+                        pMan.AddParticle(new HitPlayers(loc, this.Trajectory, -(this.MyItemRef + 1), 10));
                     }
                     break;
             }

@@ -497,7 +497,6 @@ namespace PririRex.ItemClasses
         public void AddRandomCacheItems(int HowMany)
         {
             ItemCatchInUse = true;
-           Item newItem;
            // Each pass adds at most one item, and a pass adds nothing once the cache is full. So
            // fewer than HowMany items may end up in the cache.
            for (int i = 0; i < HowMany; i++)
@@ -506,8 +505,7 @@ namespace PririRex.ItemClasses
                {
                    if (ItemCache[a] == null)
                    {
-                       newItem = SelectRandomItem();
-                       AddCacheItem(newItem);
+                       AddCacheItem(SelectRandomItem());
                        break;
                    }
                }
@@ -688,10 +686,10 @@ namespace PririRex.ItemClasses
 
         public void DisposeDeadInventoryItems()
         {
-            for (int num = 0; num < Inventory.Length; num++)
+            for (int i = 0; i < Inventory.Length; i++)
             {
-                if (Inventory[num] != null && Inventory[num].DyingFrame > 0)
-                    Inventory[num] = null;
+                if (Inventory[i] != null && Inventory[i].DyingFrame > 0)
+                    Inventory[i] = null;
             }
         }
 

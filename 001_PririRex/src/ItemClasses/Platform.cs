@@ -90,17 +90,17 @@ namespace PririRex.ItemClasses
             {
                 //Find next point
                 Vector2 oldPoint = map.Ledges[PathNo].Nodes[CurrentNode];
-                bool NewRouteRequired;
+                bool NodesAhead;
                 // Past the last node the route flips to reverse, and at node 0 it flips forward,
                 // so the platform ping-pongs along the path.
                 if (CurrentNode < map.MapPaths[PathNo].totalNodes - 1)
                 {
-                    NewRouteRequired = true;
+                    NodesAhead = true;
                 }
                 else
-                    NewRouteRequired = false;
+                    NodesAhead = false;
 
-                if (NewRouteRequired == false)
+                if (NodesAhead == false)
                     ReverseRoute = true;
 
                 if (CurrentNode == 0)
@@ -240,9 +240,7 @@ namespace PririRex.ItemClasses
             xRange = PlayerLocation.X - map.MapPaths[PathNo].PathNodes[CurrentNode].X;
             // For nodes (0,100) and (100,50) and a player at x 40, this gives 100 + (-0.5 * 40) =
             // 80.
-            float RelHeight = Ratio * xRange + map.MapPaths[PathNo].PathNodes[CurrentNode].Y;
-
-            return RelHeight;
+            return Ratio * xRange + map.MapPaths[PathNo].PathNodes[CurrentNode].Y;
         }
 
         private void UpdateMovement()

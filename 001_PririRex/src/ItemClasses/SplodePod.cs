@@ -79,7 +79,7 @@ namespace PririRex.ItemClasses
             }
             // At 0 or below it starts the break and fade through KillMe, which runs again on every
             // later update.
-            if (!(BreakPoints > 0)) KillMe();
+            if (BreakPoints <= 0) KillMe();
         }
     }
 }

@@ -121,7 +121,7 @@ namespace PririRex.ItemClasses
         }
         #endregion
 
-        protected override void UpdateExtras(Particles.ParticleManager pMan)
+        protected override void UpdateExtras(ParticleManager pMan)
         {
             if (AnimFrame == 2)
             {
