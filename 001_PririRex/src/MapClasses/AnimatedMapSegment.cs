@@ -16,7 +16,7 @@ namespace PririRex.MapClasses
         public string Name;
         public int Flag;
         public int Ref;
-        public ItemClasses.ItemAnimation Animation;
+        public ItemAnimation Animation;
         public int ReplayFrame = 0;
 
         float curFrame = 0;
@@ -36,14 +36,14 @@ namespace PririRex.MapClasses
             Flag = _flag;
             ReplayFrame = Replay;
             DeSync = deSync;
-            Animation = new ItemClasses.ItemAnimation();
+            Animation = new ItemAnimation();
             Animation.Path = _path;
             Flag = _flag;
             Animation.Read();
             shrinkage = Shrinkage();
         }
 
-        public void Draw(float scale, Microsoft.Xna.Framework.Vector2 Location, int curItemFrame, Microsoft.Xna.Framework.Vector2 Scroll, bool InPallett, SpriteBatch sprite)
+        public void Draw(float scale, Vector2 Location, int curItemFrame, Vector2 Scroll, bool InPallett, SpriteBatch sprite)
         {
             // In the palette, blocks over 70 pixels are shrunk to fit their slot.
             scale *= InPallett ? shrinkage : PallettScale;
@@ -52,11 +52,11 @@ namespace PririRex.MapClasses
             {
                 curItemFrame = PalletFrame;
             }
-            ItemClasses.ItemFrame iF = Animation.ItemFrames[curItemFrame];
+            ItemFrame iF = Animation.ItemFrames[curItemFrame];
             sprite.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             for (int i = 0; i < iF.Parts.Length; i++)
             {
-                ItemClasses.ItemPart iP = iF.Parts[i];
+                ItemPart iP = iF.Parts[i];
                 // Only part indices 0 to 999 are drawn; others are skipped.
                 if (iP.Index > -1 & iP.Index < 1000)
                 {
@@ -67,16 +67,15 @@ namespace PririRex.MapClasses
                     float rot = iP.Rotation;
                     // The tile location is doubled before scrolling, so callers pass it at half of
                     // screen scale.
-                    Microsoft.Xna.Framework.Vector2 loc = (iP.Location * scale) + (Location * 2) - Scroll;
-                    Microsoft.Xna.Framework.Vector2 scl = (iP.Scaling * scale);
-                    Texture2D TheSheet = null;
-                    TheSheet = ItemSheet[Animation.ItemSheetIndex];
+                    Vector2 loc = (iP.Location * scale) + (Location * 2) - Scroll;
+                    Vector2 scl = (iP.Scaling * scale);
+                    Texture2D TheSheet = ItemSheet[Animation.ItemSheetIndex];
 
                     if (TheSheet != null)
                     {
                         sprite.Draw(TheSheet, loc, sourceRectangle,
                     Color.White, rot, new Vector2(sourceRectangle.Width / 2f, sourceRectangle.Height / 2f), scl,
-                    0, 1f);
+                    SpriteEffects.None, 1f);
                     }
                 }
 
@@ -86,8 +85,8 @@ namespace PririRex.MapClasses
 
         float Shrinkage()
         {
-            float BW = (float)Animation.SheetBlockSizeX;
-            float BH = (float)Animation.SheetBlockSizeY;
+            float BW = Animation.SheetBlockSizeX;
+            float BH = Animation.SheetBlockSizeY;
             float shr;
             // Blocks over 70 pixels are scaled so their larger side fits 70, e.g. a 140-wide block
             // gives 0.5 / 2 = 0.25.
@@ -122,10 +121,8 @@ namespace PririRex.MapClasses
 
         public int SetPallettFrame()
         {
-            int ret = 0;
-            float TheTime = Game1.FrameTime;
             // At 30 units per second, a frame with Duration 15 lasts half a second.
-            curFrame += (TheTime * 30); //Multiplier is an arbitary jump value to accelerate the animation
+            curFrame += (Game1.FrameTime * 30); //Multiplier is an arbitary jump value to accelerate the animation
             ItemFrame sF = Animation.ItemFrames[PalletFrame];
             if (curFrame > sF.Duration)
             {
@@ -138,8 +135,7 @@ namespace PririRex.MapClasses
                     PalletFrame = ReplayFrame;
             }
             // Returns the event of the frame that was current before any advance.
-            ret = sF.AnimEvent;
-            return ret;
+            return sF.AnimEvent;
         }
     }
 }

@@ -2,7 +2,7 @@ namespace PririRex.MapClasses
 {
     /// <summary>
     /// Segment flags (SegmentDefinition.flags, read from data/maps.msf) that make effects. They
-    /// follow SegmentFlags, whose numbers the map loop also tests by value.
+    /// follow SegmentFlags, whose numbers the map loop also tests.
     /// </summary>
     public enum FlagTypes
     {

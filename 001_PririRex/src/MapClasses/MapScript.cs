@@ -55,10 +55,10 @@ namespace PririRex.MapClasses
             }
             else
             {
-                // Keeps executing lines until a Wait or Stop sets cont; running past the last of
+                // Keeps executing lines until a Wait or Stop sets done; running past the last of
                 // the 128 slots ends the script as a Stop does.
-                bool cont = false;
-                while(cont == false)
+                bool done = false;
+                while(done == false)
                 {
                     curLine++;
                     if (curLine >= Lines.Length)
@@ -199,7 +199,7 @@ namespace PririRex.MapClasses
                                 // second pause.
                                 waiting = Lines[curLine].iParam / 100f;
                                 // Ending the loop here makes the wait start on the next frame.
-                                cont = true;
+                                done = true;
                                 break;
 
                             case MapComands.SetFlag:
@@ -282,7 +282,7 @@ namespace PririRex.MapClasses
                                 // Clears IsReading and ends this frame's run; curLine stays on the
                                 // Stop line.
                                 IsReading = false;
-                                cont = true;
+                                done = true;
                                 break;
 
                             // Tags are jump targets only, so executing one does nothing.
@@ -302,7 +302,7 @@ namespace PririRex.MapClasses
                                 break;
 
                             case MapComands.SetLeftExit:
-                                map.TransitionDestination[0] = Lines[curLine].sParam[1];
+                                map.TransitionDestination[(int)TransitionDirection.Left] = Lines[curLine].sParam[1];
                                 // The optional direction flag is only read when the line has more
                                 // than the command and destination words.
                                 if (Lines[curLine].sParam.Length > 2)
@@ -312,7 +312,7 @@ namespace PririRex.MapClasses
                                 break;
 
                             case MapComands.SetRightExit:
-                                map.TransitionDestination[1] = Lines[curLine].sParam[1];
+                                map.TransitionDestination[(int)TransitionDirection.Right] = Lines[curLine].sParam[1];
                                 if (Lines[curLine].sParam.Length > 2)
                                 {
                                     map.RightDownToUp = Lines[curLine].bParam;
@@ -322,13 +322,13 @@ namespace PririRex.MapClasses
                             case MapComands.SetDownExit:
                                 // Slots 0 and 1 of TransitionDestination are left and right, 3 and
                                 // 4 up-left and up-right, and 5 down.
-                                map.TransitionDestination[5] = Lines[curLine].sParam[1];
+                                map.TransitionDestination[(int)TransitionDirection.Down] = Lines[curLine].sParam[1];
                                 map.SetDownYAndLetfX = Lines[curLine].vParam;
                                 map.SetDownRightX = Lines[curLine].fParam;
                                 break;
 
                             case MapComands.SetUpLeftExit:
-                                map.TransitionDestination[3] = Lines[curLine].sParam[1];
+                                map.TransitionDestination[(int)TransitionDirection.UpLeft] = Lines[curLine].sParam[1];
                                 map.SetUpLeftVector = Lines[curLine].vParam;
 
                                 // The up exits carry a vector first, so their optional flag needs
@@ -340,7 +340,7 @@ namespace PririRex.MapClasses
                                 break;
 
                             case MapComands.SetUpRightExit:
-                                map.TransitionDestination[4] = Lines[curLine].sParam[1];
+                                map.TransitionDestination[(int)TransitionDirection.UpRight] = Lines[curLine].sParam[1];
                                 map.SetUpRightVector = Lines[curLine].vParam;
 
                                 if (Lines[curLine].sParam.Length > 4)
@@ -659,9 +659,7 @@ namespace PririRex.MapClasses
                     fixing[i] = ' ';
             }
 
-            string fixed_text = new string(fixing);
-
-            return fixed_text;
+            return new string(fixing);
         }
     }
 }

@@ -138,7 +138,6 @@ namespace PririRex.MapClasses
             // Every Reset re-reads this file, so each map load pays for parsing it again.
             System.IO.StreamReader myFile = new System.IO.StreamReader("data/maps.msf");
             string testLine = "";
-            int val;
 
             int src = 0;
             int i = -1;
@@ -173,14 +172,13 @@ namespace PririRex.MapClasses
 
 
 
-                    int source = src;
                     
                     //Assign a flag
                     testLine = myFile.ReadLine();
                     int flag = Convert.ToInt32(testLine);
                     
                     // Create our segmnet meta data.
-                    segDef[i] = new SegmentDefinition(name, source, tempRect, flag);
+                    segDef[i] = new SegmentDefinition(name, src, tempRect, flag);
                 }
                 else
                 {
@@ -191,10 +189,9 @@ namespace PririRex.MapClasses
                         string[] temp = testLine.Split(' ');
                         if (temp.Length > 1)
                         {
-                            val = Convert.ToInt32(temp[1]);
                             // The "#src" number in the file counts from 1, but texture slots count
                             // from 0.
-                            src = val - 1;
+                            src = Convert.ToInt32(temp[1]) - 1;
                         }
                     }
                 }
@@ -213,7 +210,7 @@ namespace PririRex.MapClasses
         {
             System.IO.StreamReader myFile = new System.IO.StreamReader("data/animaps.msf");
             string testLine = "";
-            int src = -1;
+            int i = -1;
 
             // Get rid of first line
             testLine = myFile.ReadLine();
@@ -225,7 +222,7 @@ namespace PririRex.MapClasses
                 // the file is always dropped.
                 if (!testLine.StartsWith("#"))
                 {
-                    src++;
+                    i++;
                     string name = testLine;
 
                     //Grab the map seg flag
@@ -246,7 +243,7 @@ namespace PririRex.MapClasses
                     testLine = myFile.ReadLine();
                     string anim = "items/" + testLine;
 
-                    AnimSegDef[src] = new AnimatedMapSegment(name, StateFrames, Flag, ReplayFrame, Desync, anim);
+                    AnimSegDef[i] = new AnimatedMapSegment(name, StateFrames, Flag, ReplayFrame, Desync, anim);
                 }
             }
             myFile.Close();
@@ -426,7 +423,7 @@ namespace PririRex.MapClasses
                 else TempSeg.curFrame = TempSeg.Activate;
                 // Stepping past the last frame, or an inactive frame, both return to ReplayFrame,
                 // so the animation loops from there instead of from frame 0.
-                if (!(TempSeg.curFrame < AnimSegDef[TempSeg.Index].Animation.ItemFrames.Length))
+                if (TempSeg.curFrame >= AnimSegDef[TempSeg.Index].Animation.ItemFrames.Length)
                     TempSeg.curFrame = AnimSegDef[TempSeg.Index].ReplayFrame;
                 if (!AnimSegDef[TempSeg.Index].Animation.ItemFrames[TempSeg.curFrame].Active)
                     TempSeg.curFrame = AnimSegDef[TempSeg.Index].ReplayFrame;
@@ -560,7 +557,7 @@ namespace PririRex.MapClasses
 
         public void Read()
         {
-            System.IO.BinaryReader myReader = new System.IO.BinaryReader(Microsoft.Xna.Framework.TitleContainer.OpenStream( "data/maps/" + path + ".pmp"));
+            System.IO.BinaryReader myReader = new System.IO.BinaryReader(TitleContainer.OpenStream( "data/maps/" + path + ".pmp"));
 
             // The header has to be read before Reset, because Reset sizes mapSeg, col, ledges and
             // mapPaths from these five values.
@@ -956,7 +953,7 @@ namespace PririRex.MapClasses
                         }
                         else
                         {
-                            pMan.AddParticle(new PririRex.Particles.Smoke(
+                            pMan.AddParticle(new Smoke(
                                 mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(20, 13), Rand.GetRandomVector2(-50, 50, -300, -200),
                                 1, 0.8f, 0.6f, 1, Rand.GetRandomFloat(0.25f, 0.5f), Rand.GetRandomInt(0, 4)), true);
                         }
@@ -968,7 +965,7 @@ namespace PririRex.MapClasses
                         }
                         else
                         {
-                            pMan.AddParticle(new PririRex.Particles.Fire(
+                            pMan.AddParticle(new Fire(
                                 mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(20, 37), Rand.GetRandomVector2(-30, 30, -250, -200),
                                 Rand.GetRandomFloat(0.25f, 0.75f), Rand.GetRandomInt(0, 4)), true);
                         }
@@ -980,7 +977,7 @@ namespace PririRex.MapClasses
                         }
                         else
                         {
-                            pMan.AddParticle(new PririRex.Particles.Heat(
+                            pMan.AddParticle(new Heat(
                                 mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(20, -50), Rand.GetRandomVector2(-50, 50, -400, -300), Rand.GetRandomFloat(1, 2)));
                         }
                         
@@ -995,7 +992,7 @@ namespace PririRex.MapClasses
                         }
                         else
                         {
-                            pMan.AddParticle(new PririRex.Particles.Hit(
+                            pMan.AddParticle(new Hit(
                                 mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(32, -30), Vector2.Zero,
                                 (int)ParticleSubTypes.Hit, 1));
                         }
@@ -1017,7 +1014,7 @@ namespace PririRex.MapClasses
                         }
                         else
                         {
-                            pMan.AddParticle(new PririRex.Particles.HitPlayers(
+                            pMan.AddParticle(new HitPlayers(
                                 mapSeg[LAYER_MAP, i].Location * 2 + MoveableHitLoc, Vector2.Zero,
                                 (int)ParticleSubTypes.Hit, 1));
                         }
@@ -1044,7 +1041,7 @@ namespace PririRex.MapClasses
                         }
                         else
                         {
-                            pMan.AddParticle(new PririRex.Particles.HitPlayers(
+                            pMan.AddParticle(new HitPlayers(
                                 mapSeg[LAYER_MAP, i].Location * 2 + MoveableHitLoc, Vector2.Zero,
                                 (int)ParticleSubTypes.Hit, 1));
                         }
@@ -1057,19 +1054,19 @@ namespace PririRex.MapClasses
                 {
                     pMan.AddSparkleTrail((int)ParticleSubTypes.Red, mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(64, 32));
                 }
-                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == 8)
+                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == (int)SegmentFlags.BlueBarrierH)
                 {
                     pMan.AddSparkleTrail(3, mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(64, 32));
                 }
-                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == 11)
+                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == (int)SegmentFlags.BlueBarrierV)
                 {
                     pMan.AddSparkleTrail(6, mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(32, 64));
                 }
-                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == 12)
+                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == (int)SegmentFlags.YellowBarrierV)
                 {
                     pMan.AddSparkleTrail(5, mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(32, 64));
                 }
-                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == 10)
+                if (segDef[mapSeg[LAYER_MAP, i].Index].flags == (int)SegmentFlags.RedBarrierV)
                 {
                     pMan.AddSparkleTrail(4, mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(32, 64));
                 }
@@ -1086,7 +1083,7 @@ namespace PririRex.MapClasses
                             }
                             else
                             {
-                                pMan.AddParticle(new PririRex.Particles.Fire(
+                                pMan.AddParticle(new Fire(
                                     mapSeg[LAYER_MAP, i].Location * 2 + Rand.GetRandomVector2(-42, 42, -10, -64),
                                     Rand.GetRandomVector2(-30, 30, -250, -200),
                                     Rand.GetRandomFloat(0.25f, 0.75f), Rand.GetRandomInt(0, 4)), true);
@@ -1100,7 +1097,7 @@ namespace PririRex.MapClasses
                             }
                             else
                             {
-                                pMan.AddParticle(new PririRex.Particles.Heat(
+                                pMan.AddParticle(new Heat(
                                     mapSeg[LAYER_MAP, i].Location * 2 + Rand.GetRandomVector2(-32, 32, -40, -75),
                                     Rand.GetRandomVector2(-50, 50, -400, -300), Rand.GetRandomFloat(1, 2)));
                             }
@@ -1112,7 +1109,7 @@ namespace PririRex.MapClasses
                             }
                             else
                             {
-                                pMan.AddParticle(new PririRex.Particles.Hit(
+                                pMan.AddParticle(new Hit(
                                     mapSeg[LAYER_MAP, i].Location * 2 + new Vector2(0, -64), Vector2.Zero,
                                     (int)ParticleSubTypes.QuietHit, 1));
                             }
@@ -1437,12 +1434,10 @@ namespace PririRex.MapClasses
 
         private void OpenTheExit()
         {
-            Item tItem;
             foreach (Item I in Game1.iManager.Items)
             {
-                tItem = (Item)I;
                 // Every door in the item list receives script action 100.
-                if (tItem is Door) tItem.ScriptActivate(100);
+                if (I is Door) I.ScriptActivate(100);
             }
         }
 
