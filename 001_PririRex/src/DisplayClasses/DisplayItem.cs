@@ -166,7 +166,7 @@ namespace PririRex.DisplayClasses
             }
             // Once the spin is clamped to exactly zero it is never changed again. A start of 6.6
             // at 0.2 per frame settles after 33 frames.
-            if (!(Rotation == 0)) //if it's spinning, rotate it
+            if (Rotation != 0) //if it's spinning, rotate it
             {
                 Rotation -= RotationSpeed;
                 if (RotationSpeed > 0 && Rotation < 0) Rotation = 0;

@@ -228,7 +228,7 @@ namespace PririRex.DisplayClasses
                 Game1.GameMode = GameModes.Inventory;
                 Game1.JustTrasitioned = true;
                 // Forces a collection while switching back to the inventory.
-                System.GC.Collect();
+                GC.Collect();
             }
 
             if (TheBackground == "Story")

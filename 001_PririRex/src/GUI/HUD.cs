@@ -37,8 +37,8 @@ namespace PririRex.GUI
 
         float heartFrame;
 
-        int FlowersTotal = 0;
-        string FlowersTotalString = "";
+        int FlowersLeft = 0;
+        string FlowersLeftString = "";
 
 
         int MultiplierDown;
@@ -87,8 +87,7 @@ namespace PririRex.GUI
             if (map.ScoreMultiplier > 5)
             {
                 MultiplierDown = 224;
-                int value = map.ScoreMultiplier - 5;
-                MultiplierAcross = 112 + (value * 48);
+                MultiplierAcross = 112 + ((map.ScoreMultiplier - 5) * 48);
             }
             else
             {
@@ -98,11 +97,11 @@ namespace PririRex.GUI
 
             // The string is only rebuilt when the count changes, which avoids allocating a new
             // string every frame. Negative counts are shown as 0.
-            if (map.ThingsToDestroy - map.ThingsDestroyed != FlowersTotal)
+            if (map.ThingsToDestroy - map.ThingsDestroyed != FlowersLeft)
             {
-                FlowersTotal = map.ThingsToDestroy - map.ThingsDestroyed;
-                if (FlowersTotal < 0) FlowersTotal = 0;
-                FlowersTotalString = FlowersTotal.ToString();
+                FlowersLeft = map.ThingsToDestroy - map.ThingsDestroyed;
+                if (FlowersLeft < 0) FlowersLeft = 0;
+                FlowersLeftString = FlowersLeft.ToString();
             }
         }
 
@@ -133,8 +132,7 @@ namespace PririRex.GUI
                     // a2 is the heart index modulo 5, which selects one of five heart sprites in
                     // the 32px strip.
                     int a2 = a;
-                    int b2 = a2/5;
-                    int c2 = b2 * 5;
+                    int c2 = (a2 / 5) * 5;
                     if (c2 > 0)
                     {
                         a2 = a - c2;
@@ -147,35 +145,35 @@ namespace PririRex.GUI
 
                     // The dim backing heart is always drawn, and the partial fills are layered on
                     // top of it.
-                    sprite.Draw(spritesTex, new Vector2(x, 66), new Rectangle(a2 * 32, 192, 32, 32), new Color(new Vector4(0.5f, 0, 0, 0.25f)), rotate, new Vector2(16, 16), 1.25f, 0, 1);
+                    sprite.Draw(spritesTex, new Vector2(x, 66), new Rectangle(a2 * 32, 192, 32, 32), new Color(new Vector4(0.5f, 0, 0, 0.25f)), rotate, new Vector2(16, 16), 1.25f, SpriteEffects.None, 1);
 
                     float hpp = dhp - a;
                     if (hpp > 1) hpp = 1;
                     // The fill is cropped to the hpp fraction. For player 2 the source rect starts
                     // further right, so the heart empties from the opposite side.
                     if (hpp > 0)
-                        sprite.Draw(spritesTex, new Vector2(x, 66), new Rectangle(i==0?(a2*32):(a2*32)+(int)(32*(1-hpp)), 192, (int)(32*hpp), 32), new Color(new Vector4(1, 0, 0, 0.75f)), rotate, new Vector2(16, 16), 1.25f, 0, 1);
+                        sprite.Draw(spritesTex, new Vector2(x, 66), new Rectangle(i==0?(a2*32):(a2*32)+(int)(32*(1-hpp)), 192, (int)(32*hpp), 32), new Color(new Vector4(1, 0, 0, 0.75f)), rotate, new Vector2(16, 16), 1.25f, SpriteEffects.None, 1);
 
                     // The solid red layer shows the real HP, drawn over the lagging displayed-HP
                     // layer.
                     hpp = hp - a;
                     if (hpp > 1) hpp = 1;
                     if (hpp > 0)
-                        sprite.Draw(spritesTex, new Vector2(x, 66), new Rectangle(i==0?(a2*32):(a2*32)+(int)(32*(1-hpp)), 192, (int)(32*hpp), 32), new Color(new Vector4(0.9f, 0, 0, 1)), rotate, new Vector2(16, 16), 1.25f, 0, 1);
+                        sprite.Draw(spritesTex, new Vector2(x, 66), new Rectangle(i==0?(a2*32):(a2*32)+(int)(32*(1-hpp)), 192, (int)(32*hpp), 32), new Color(new Vector4(0.9f, 0, 0, 1)), rotate, new Vector2(16, 16), 1.25f, SpriteEffects.None, 1);
                 }
             }
             
             //Draw the multipliers
             if (map.ScoreMultiplier > 1f)
-                sprite.Draw(spritesTex, new Vector2(1168, 85), new Rectangle(384, 128, 64, 64), new Color(new Vector4(0.0f, 0.8f, 1.0f, 0.8f)), Game1.MultiplierTimer / 5f, new Vector2(32, 32), Game1.MultiplierTimer / 5f, 0, 1);
+                sprite.Draw(spritesTex, new Vector2(1168, 85), new Rectangle(384, 128, 64, 64), new Color(new Vector4(0.0f, 0.8f, 1.0f, 0.8f)), Game1.MultiplierTimer / 5f, new Vector2(32, 32), Game1.MultiplierTimer / 5f, SpriteEffects.None, 1);
 
             alphabetDraw.Draw("X", new Vector2(1167, 66), Color.White, Justification.Left, 0.66f);
             alphabetDraw.Draw(map.ScoreMultiplierString, new Vector2(1197, 66), Color.White, Justification.Left, 0.66f);
 
             //draw per item icons.
-            sprite.Draw(spritesTex, new Vector2(610, 82), new Rectangle(320, 192, 64, 64), Color.White, 0, new Vector2(32, 32), 1, 0, 1);
-            sprite.Draw(spritesTex, new Vector2(330, 82), new Rectangle(384, 192, 64, 64), Color.White, 0, new Vector2(32, 32), 1, 0, 1);
-            sprite.Draw(spritesTex, new Vector2(930, 82), new Rectangle(448, 192, 64, 64), Color.White, 0, new Vector2(32, 32), 1, 0, 1);
+            sprite.Draw(spritesTex, new Vector2(610, 82), new Rectangle(320, 192, 64, 64), Color.White, 0, new Vector2(32, 32), 1, SpriteEffects.None, 1);
+            sprite.Draw(spritesTex, new Vector2(330, 82), new Rectangle(384, 192, 64, 64), Color.White, 0, new Vector2(32, 32), 1, SpriteEffects.None, 1);
+            sprite.Draw(spritesTex, new Vector2(930, 82), new Rectangle(448, 192, 64, 64), Color.White, 0, new Vector2(32, 32), 1, SpriteEffects.None, 1);
 
             alphabetDraw.Draw(Game1.LevelTimeString, new Vector2(690, 66), Color.White, Justification.Left, 0.66f);
             // The map name shows only during the first 3 seconds. The x offset of 18.15 px per
@@ -189,7 +187,7 @@ namespace PririRex.GUI
             alphabetDraw.Draw(Game1.Characters[0].GuffPowerString, new Vector2(410, 66), Color.White, Justification.Left, 0.66f);
 
             //Draw item count
-            alphabetDraw.Draw(FlowersTotalString, new Vector2(1010, 66), Color.White, Justification.Left, 0.66f);
+            alphabetDraw.Draw(FlowersLeftString, new Vector2(1010, 66), Color.White, Justification.Left, 0.66f);
 
             //screen fade
             float TransVal = map.GetTransVal();

@@ -114,7 +114,7 @@ namespace PririRex.GUI
             alphabetDraw.Draw("Master Imp, make your mark!", new Vector2(100, 120), Color.White, Justification.Left, 0.8f, false);
             // The cursor glyph steps 88 pixels per letter, which is the 55-pixel glyph cell at the
             // 1.6 scale used for the name below it (55 * 1.6 = 88).
-            alphabetDraw.Draw("]", new Vector2(552 + ((float)CharArrayPosition * 88), 175), Color.IndianRed, Justification.Left, 1.6f, false);
+            alphabetDraw.Draw("]", new Vector2(552 + CharArrayPosition * 88, 175), Color.IndianRed, Justification.Left, 1.6f, false);
             alphabetDraw.Draw(TheName, new Vector2(552, 175), Color.White, Justification.Left, 1.6f, false);
             // HighScoreLevelPosition selects the lines shown: below 100 shows score and time, 100
             // to 199 shows only the score, and 200 to 299 shows only the time. Any other value
@@ -198,7 +198,6 @@ namespace PririRex.GUI
         /// </summary>
         public void Update(GameTime gameTime)
         {
-            float FT = Game1.FrameTime;
             UpdateSpirials(Game1.FrameTime);
             // A move sets stickWait, which becomes a 15-frame lock on the next frame. A held stick
             // therefore repeats about once every 16 frames.
@@ -301,12 +300,11 @@ namespace PririRex.GUI
                 Power = NewHighScore.Score.ToString().Length;
                 Power -= 7;
                 time = NewHighScore.Time;
-                string temp = GlobalFunctions.Timeformatter(time);
                 // The formatted time is centred the same way, relative to a 2-character width.
-                time = temp.Length;
+                time = GlobalFunctions.Timeformatter(time).Length;
                 time -= 2;
-                NewSorePosition.X -= ((float)Power * 77 * 0.5f);
-                NewTimePosition.X -= ((float)time * 77 * 0.5f);
+                NewSorePosition.X -= (Power * 77 * 0.5f);
+                NewTimePosition.X -= (time * 77 * 0.5f);
 
                 Sound.PlayCue("Clapping");
             }

@@ -53,7 +53,6 @@ namespace PririRex.GUI
         }
         public void Update(GameTime gameTime, ParticleManager pMan)
         {
-            float time = Game1.FrameTime;
            // After a move, 15 frames must pass before the stick moves the cursor again.
            if(stickWait)
             {

@@ -91,7 +91,7 @@ namespace PririRex.GUI
         private GamePadState Padstate = new GamePadState();
         private GamePadState oldstate = new GamePadState();
 
-        private Microsoft.Xna.Framework.Graphics.SpriteBatch sprite;
+        private SpriteBatch sprite;
 
         #endregion
 
@@ -189,9 +189,6 @@ namespace PririRex.GUI
         /// </summary>
         public void Update(Game1 game)
         {
-            //Temporary copy of the frame time
-            float TempFrameTime = Game1.FrameTime;
-
             // The angle grows 0.01 rad per frame and wraps to zero just past 2π (6.28), so the
             // float never grows without bound; the tiny jump at the wrap is not visible.
             BurstRotation += 0.01f;
@@ -218,7 +215,7 @@ namespace PririRex.GUI
                 if (keyLeft)
                 {
                     stickWait = true;
-                    PririRex.Audio.Sound.PlayCue("LetterChange");
+                    Sound.PlayCue("LetterChange");
                     // Left jumps five levels forward, but only when the target stays below
                     // LevelsCompleted; otherwise the level is unchanged while the sound and wait
                     // still happen. With LevelsCompleted 8, level 2 goes to 7, but level 3 stays
@@ -230,7 +227,7 @@ namespace PririRex.GUI
                 if (keyRight)
                 {
                     stickWait = true;
-                    PririRex.Audio.Sound.PlayCue("LetterChange");
+                    Sound.PlayCue("LetterChange");
                     // Right jumps five levels back only if the result stays above zero, so it
                     // never lands on level 0. For example, 5 stays at 5 and 6 goes to 1.
                     if (CurrentLevel - 5 > 0)
@@ -240,7 +237,7 @@ namespace PririRex.GUI
                 if (keyUp)
                 {
                     stickWait = true;
-                    PririRex.Audio.Sound.PlayCue("LetterChange");
+                    Sound.PlayCue("LetterChange");
                     // Level 0 is the new game tile, so Up may reach it even though Right cannot.
                     if (CurrentLevel > 0)//Must be possible to go to the new start level
                         CurrentLevel--;
@@ -249,7 +246,7 @@ namespace PririRex.GUI
                 if (keyDown)
                 {
                     stickWait = true;
-                    PririRex.Audio.Sound.PlayCue("LetterChange");
+                    Sound.PlayCue("LetterChange");
                     // CurrentLevel may equal LevelsCompleted, one past the last completed level,
                     // so the next unplayed level can be chosen. Every index of CurrentLevel + 1 or
                     // + 2 below is therefore guarded by a comparison with LevelsCompleted.
@@ -260,7 +257,7 @@ namespace PririRex.GUI
                 if (keySelect)
                 {
                     stickWait = true;
-                    PririRex.Audio.Sound.PlayCue("Confirmation");
+                    Sound.PlayCue("Confirmation");
                     //Put the Level String together by converting the number chosen to a string and adding that to the string      
                     if (CurrentLevel < Game1.NumberOfLevels)
                     {
@@ -277,7 +274,7 @@ namespace PririRex.GUI
                 if (keyBack)
                 {
                     stickWait = true;
-                    PririRex.Audio.Sound.PlayCue("Confirmation");
+                    Sound.PlayCue("Confirmation");
                     Game1.GameMode = GameModes.Menu;
                 }
             }
@@ -395,7 +392,7 @@ namespace PririRex.GUI
                 {
                     // Y 1290 is the off-screen start position, so a tile still parked there is not
                     // drawn.
-                    if (TilePositions[CurrentLevel + 2].Y < 1290)
+                    if (TilePositions[CurrentLevel + 2].Y < InitialTilePosition.Y)
                     {
                         sprite.Draw(LevelTile, new Rectangle((int)TilePositions[CurrentLevel + 2].X, (int)TilePositions[CurrentLevel + 2].Y, 900, 180), Color.DarkGray);
                         if (Game1.HighscoreTable[CurrentLevel + 2] != null)
@@ -604,8 +601,7 @@ namespace PririRex.GUI
             int Letters=(Game1.HighscoreTable[CurrentTitle].LevelName.Length);
             int TitleMiddle = Letters*33;
 
-            float AdjustAmount = 483 - (TitleMiddle / 2);
-            return AdjustAmount;
+            return 483 - (TitleMiddle / 2);
         }
 
         //Used to adjust the centre of the title
@@ -616,8 +612,7 @@ namespace PririRex.GUI
             int Letters=CurrentTitle.Length;
             int TitleMiddle = Letters*33;
 
-            float AdjustAmount = 483 - (TitleMiddle / 2);
-            return AdjustAmount;
+            return 483 - (TitleMiddle / 2);
         }
 
         /// <summary>
