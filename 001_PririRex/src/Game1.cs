@@ -60,7 +60,7 @@ namespace PririRex
         public static bool FrontLayerToBack = true;
 
 
-        public static MapClasses.Map map;
+        public static Map map;
         Texture2D[] mapsTex = new Texture2D[13];
         Texture2D[] mapBackTex = new Texture2D[5];
         public static Vector2 Scroll = new Vector2();
@@ -242,7 +242,7 @@ namespace PririRex
             settings.TheHighScores = HighscoreTable;
             if (!JustGenerate)
             {
-                store.Write(0);
+                store.Write(Store.STORE_SETTINGS);
             }
         }
         #endregion
@@ -272,7 +272,7 @@ namespace PririRex
                 }
                 else
                 {
-                    pManager.AddParticle(new Particles.Fire(pPos[i],
+                    pManager.AddParticle(new Fire(pPos[i],
                                                         Rand.GetRandomVector2(-120, 120, -120, 120),
                                                         1.0f,
                                                         Rand.GetRandomInt(0, 4)));
@@ -640,7 +640,7 @@ namespace PririRex
         {
             Showlogo = false;
             gameMode = GameModes.Display;
-            dManager.displayAnItem(new DisplayClasses.BralarixLogo(new Vector2(640, 360), true),
+            dManager.displayAnItem(new BralarixLogo(new Vector2(640, 360), true),
                                                                         CurrentDisplayEffect.Title);
         }
         /// <summary>
@@ -770,7 +770,7 @@ namespace PririRex
         public void LoadGame(bool Loading)
         {
             if (Loading)
-                store.Read(1);
+                store.Read(Store.STORE_GAME);
 
             if (CurrentSaveState.Mapname != null && CurrentSaveState.Mapname != "")
                 LoadTheGame();
@@ -930,7 +930,7 @@ namespace PririRex
         /// </summary>
         public void SaveGame()
         {
-            store.Write(1);
+            store.Write(Store.STORE_GAME);
         }
 
         /// <summary>
@@ -1078,7 +1078,7 @@ namespace PririRex
             // are, or a restart would lose it.
             if (CurrentLevel + 1 > settings.LevelReached)
                 settings.LevelReached = CurrentLevel + 1;
-            store.Write(0);
+            store.Write(Store.STORE_SETTINGS);
 
             return 1000;
         }
@@ -1114,7 +1114,7 @@ namespace PririRex
             // Also records the level being played, so the written settings reflect it.
             settings.CurrentLevel = CurrentLevel;
             settings.TheHighScores = HighscoreTable;
-            store.Write(0);
+            store.Write(Store.STORE_SETTINGS);
         }
 
         public void Quit()
@@ -1639,7 +1639,7 @@ namespace PririRex
         public static void ResetBonus()
         {
             BonusScore = 0;
-            BonusTimer = (float)Characters[0].GuffPower * 0.1f;
+            BonusTimer = Characters[0].GuffPower * 0.1f;
             BonusTimer += 2.0f;
             PreviousBonusTimer = BonusTimer;
 

@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.Input;
 
 using PririRex.Audio;
 using PririRex.GUI;
+using PririRex.Storage;
 
 namespace PririRex
 {
@@ -149,7 +150,7 @@ namespace PririRex
             // Reading before the device is there would be dropped, so it waits for it.
             if (!settingsRead && Game1.store.device != null && !Game1.store.pendingDevice)
             {
-                Game1.store.Read(0);
+                Game1.store.Read(Store.STORE_SETTINGS);
                 settingsRead = true;
             }
 
@@ -282,7 +283,7 @@ namespace PririRex
                     // written, as CheckHighScoreTable makes it.
                     if (Game1.HighscoreTable[0] == null)
                         Game1.GenerateHighscoreTable(true);
-                    Game1.store.Write(0);
+                    Game1.store.Write(Store.STORE_SETTINGS);
                     break;
                 case MenuMode.HowtoPlay:
                     GoBack();

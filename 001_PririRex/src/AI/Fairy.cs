@@ -25,11 +25,11 @@ namespace PririRex.AI
                 {
                     if (me.State == CharState.Air)
                     {
-                        job = 5; //fly
+                        job = JOB_FLOAT_CHASE; //fly
                     }
                     else
                     {
-                        job = 1; //run
+                        job = JOB_MELEE_CHASE; //run
                     }
                     jobFrame = Rand.GetRandomFloat(2, 4);
                     targ = FindTarg(c);
@@ -38,11 +38,11 @@ namespace PririRex.AI
                 {
                     if (me.State == CharState.Air)
                     {
-                        job = 6; //glide
+                        job = JOB_FLOAT_AVOID; //glide
                     }
                     else
                     {
-                        job = 3; //walk
+                        job = JOB_AVOID; //walk
                     }
                     jobFrame = Rand.GetRandomFloat(1, 2);
                     targ = FindTarg(c);
@@ -50,7 +50,7 @@ namespace PririRex.AI
                 else //kinda the same as idle job.
                 {
                     // targ is not updated when idling, so the previous target is kept.
-                    job = 0; //idle
+                    job = JOB_IDLE; //idle
                     jobFrame = Rand.GetRandomFloat(0.5f, 1);
                 }
             }
