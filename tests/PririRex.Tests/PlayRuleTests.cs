@@ -15,11 +15,11 @@ namespace PririRex.Tests
     /// player 2's pickups and the hearts.
     /// </summary>
     [Collection("Game")]
-    public class SlipTests
+    public class PlayRuleTests
     {
         readonly GameFixture fixture;
 
-        public SlipTests(GameFixture fixture)
+        public PlayRuleTests(GameFixture fixture)
         {
             this.fixture = fixture;
         }
